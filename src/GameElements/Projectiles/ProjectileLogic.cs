@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+[System.Serializable]
+public class ProjectileLogic : MonoBehaviour
+{
+
+	
+	public Vector3 myTarget;
+	public float mySpeed = 10;
+	public float myDamage = 0;
+	public float myLifeSpan = 3;
+	float myLife = 0;
+	
+
+	public TowerLogic myOwner;
+	
+
+
+	public Transform myExplosion;
+
+	public void Start () 
+	{
+		if(GameManager.gameDifficulty < 2) //Easy / Medium
+		{   //Join towers and map elements into a single GameObject[]
+			GameObject[]myTrap = GameObject.FindGameObjectsWithTag("tower").Concat(GameObject.FindGameObjectsWithTag("map_element")).ToArray();
+			
+			for(int i=0; i < myTrap.Length; i++)
+			{
+				if(myTrap[i].collider as Collider)
+				Physics.IgnoreCollision(myTrap[i].collider, collider);
+			}	
+		}
+	}
+	
+	public void FixedUpdate ()
+	{	if(myLife < myLifeSpan)
+		{
+			rigidbody.velocity = transform.forward * mySpeed;
+			float myHeight = 0.6f;
+			Vector3 tmp = rigidbody.position;
+			tmp.y = myHeight;
+			rigidbody.position = tmp;
+			
+			myLife+= Time.deltaTime;
+		}
+		else
+			Destroy( gameObject );
+	}
+	
+	
+	public void OnCollisionEnter(Collision collision)
+	{	
+		if(myExplosion && !GameManager.opt_visualfx)
+			Instantiate( myExplosion, transform.position, Quaternion.identity );
+		EnemyLogic Enemy = ((EnemyLogic)collision.gameObject.GetComponent("EnemyLogic"));
+		if(Enemy && myOwner)
+			Enemy.StartCoroutine( Enemy.ApplyDamage( (int) myDamage , myOwner) );
+		else if (Enemy)
+			Enemy.StartCoroutine( Enemy.ApplyDamage((int) myDamage , null) );
+		
+		Destroy ( gameObject );
+	}
+
+}
