@@ -153,7 +153,7 @@ public class EnemyLogic : MonoBehaviour {
 		}
 	} // end game over
 
-	IEnumerator ApplyDamage(int damage, TowerLogic from) {
+	public IEnumerator ApplyDamage(int damage, TowerLogic from) {
 		if(!iamDead) {
 			myHealth -= damage;
 			if(myHealth <= 0) {
@@ -172,7 +172,7 @@ public class EnemyLogic : MonoBehaviour {
 		}
 	}
 
-	IEnumerator ApplyDamageFromFighter(int damage) {
+	public IEnumerator ApplyDamageFromFighter(int damage) {
 		if(!iamDead) {
 			myHealth -= damage;
 			if(myHealth <= 0) {

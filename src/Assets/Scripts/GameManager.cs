@@ -197,6 +197,11 @@ public class GameManager: MonoBehaviour{
 		}
 	}
 	
+	public void Update(){
+		fps = Time.frameCount/Time.realtimeSinceStartup;
+		fps_string = Mathf.Round(fps)+" fps";
+	}
+
 	public void loadLocalLevels(){
 		int numLevels = 10;
 

@@ -27,7 +27,7 @@ public class MissileLogic : MonoBehaviour
 
 	public void Start () 
 	{	
-		if(GameManager.opt_visualfx && int.Parse(GameManager.instance.fps) < GameManager.fps_threshold)
+		if(GameManager.opt_visualfx && GameManager.instance.fps < GameManager.fps_threshold)
 			myExhaust.emit = false;
 		else 
 			myExhaust.emit = true;
@@ -80,7 +80,7 @@ public class MissileLogic : MonoBehaviour
 			}
 			else
 			{
-				if(GameManager.opt_visualfx && int.Parse(GameManager.instance.fps) < GameManager.fps_threshold)
+				if(GameManager.opt_visualfx && GameManager.instance.fps < GameManager.fps_threshold)
 					return;
 				
 				Instantiate( myExplosion, transform.position, Quaternion.identity );

@@ -1,0 +1,87 @@
+// The player's command processor: the typed commands of DESIGN.md, for the program, tests and other harnesses.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public class CommandProcessor
+{
+	readonly Action<string> output;
+
+	public CommandProcessor(Action<string> output)
+	{
+		this.output = output;
+	}
+
+	/// <summary>Options --editor and --platform NAME; then _Setup loads and runs its first frame.</summary>
+	public void Start(params string[] args)
+	{
+		Engine.Reset();
+		Engine.Output = output;
+		Engine.IsEditor = args.Contains("--editor");
+		int p = Array.IndexOf(args, "--platform");
+		Engine.Platform = p >= 0 && p + 1 < args.Length ? Enum.Parse<RuntimePlatform>(args[p + 1]) : RuntimePlatform.LinuxPlayer;
+		Scenes.Register();
+		Engine.LoadScene("_Setup");
+		Engine.RunFrame();
+	}
+
+	/// <summary>Runs one command line; false when the player ends.</summary>
+	public bool Execute(string line)
+	{
+		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string rest = words.Length > 1 ? words[1] : "";
+		switch (words[0])
+		{
+			case "quit": return false;
+			case "wait":
+				int frames = (int)Math.Round(float.Parse(rest, CultureInfo.InvariantCulture) / Engine.FrameTime);
+				for (int i = 0; i < frames && !Engine.QuitRequested; i++) Engine.RunFrame();
+				break;
+			case "show":
+				foreach (var c in GUI.Controls) output(c.ToString());
+				break;
+			case "objects":
+				Camera cam = Camera.main;
+				foreach (var go in Engine.LiveObjects().Where(g => g.activeInHierarchy && g.name.Contains(rest)))
+				{
+					Vector3 pos = go.transform.position;
+					string screen = cam == null ? "" : " screen " + (Vector2)cam.WorldToScreenPoint(pos);
+					output(go.name + " tag " + go.tag + " at " + pos + screen);
+				}
+				break;
+			case "click":
+				int index;
+				if (!int.TryParse(rest, out index))
+				{
+					var found = GUI.Controls.FirstOrDefault(c => !c.Disabled && (c.Text == rest || c.Tooltip == rest || c.Style == rest));
+					if (found == null) { output("no enabled control " + rest); break; }
+					index = found.Index;
+				}
+				GUI.Click(index);
+				Engine.RunFrame();
+				break;
+			case "set":
+				string[] parts = rest.Split(' ', 2);
+				GUI.Set(int.Parse(parts[0]), parts.Length > 1 ? parts[1] : "");
+				Engine.RunFrame();
+				break;
+			case "mouse":
+				string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+				break;
+			case "down": Input.PressMouse(); Engine.RunFrame(); break;
+			case "up": Input.ReleaseMouse(); Engine.RunFrame(); break;
+			case "key":
+				KeyCode k = Enum.Parse<KeyCode>(rest);
+				Input.PressKey(k); Engine.RunFrame();
+				Input.ReleaseKey(k); Engine.RunFrame();
+				break;
+			case "hold": Input.PressKey(Enum.Parse<KeyCode>(rest)); break;
+			case "release": Input.ReleaseKey(Enum.Parse<KeyCode>(rest)); break;
+			default: output("unknown command " + words[0]); break;
+		}
+		return !Engine.QuitRequested;
+	}
+}
