@@ -25,6 +25,12 @@ public static partial class Scenes
 		Input.Buttons["Tower ReTarget"] = KeyCode.T;
 		Engine.RegisterScene("_Setup", Setup);
 		Engine.RegisterScene("_Title", Title);
+		Engine.RegisterScene("_Sandbox", Sandbox);
+		Engine.RegisterScene("_LevelBuilder", LevelBuilder);
+		Engine.RegisterScene("_Scores", Scores);
+		Engine.RegisterScene("_LevelGallery", LevelGallery);
+		Engine.RegisterScene("_LevelGalleryAll", LevelGalleryAll);
+		Engine.RegisterScene("_Register", RegisterGame);
 	}
 
 	// ---- building blocks ----
