@@ -55,24 +55,24 @@ public class CommandProcessor
 				int index;
 				if (!int.TryParse(rest, out index))
 				{
-					var found = GUI.Controls.FirstOrDefault(c => !c.Disabled && (c.Text == rest || c.Tooltip == rest || c.Style == rest));
+					var found = GUI.Controls.FirstOrDefault(c => !c.Disabled && (c.Text.Trim() == rest || c.Tooltip == rest || c.Style == rest));
 					if (found == null) { output("no enabled control " + rest); break; }
 					index = found.Index;
 				}
 				GUI.Click(index);
-				Engine.RunFrame();
+				Settle();
 				break;
 			case "set":
 				string[] parts = rest.Split(' ', 2);
 				GUI.Set(int.Parse(parts[0]), parts.Length > 1 ? parts[1] : "");
-				Engine.RunFrame();
+				Settle();
 				break;
 			case "mouse":
 				string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 				Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
 				break;
-			case "down": Input.PressMouse(); Engine.RunFrame(); break;
-			case "up": Input.ReleaseMouse(); Engine.RunFrame(); break;
+			case "down": Input.PressMouse(); Settle(); break;
+			case "up": Input.ReleaseMouse(); Settle(); break;
 			case "key":
 				KeyCode k = Enum.Parse<KeyCode>(rest);
 				Input.PressKey(k); Engine.RunFrame();
@@ -83,5 +83,12 @@ public class CommandProcessor
 			default: output("unknown command " + words[0]); break;
 		}
 		return !Engine.QuitRequested;
+	}
+
+	/// <summary>The frame a command acts in, then one more, so the GUI shown next holds its effect.</summary>
+	static void Settle()
+	{
+		Engine.RunFrame();
+		if (!Engine.QuitRequested) Engine.RunFrame();
 	}
 }

@@ -120,13 +120,14 @@ public static partial class Scenes
 	static void Setup()
 	{
 		var music = Obj("_Music");
-		Add<AudioSource>(music);
+		var menuTrack = Clip("track_menu");
+		Add<AudioSource>(music, a => a.clip = menuTrack);
 		var gm = Obj("_GameManager");
 		Add<GameManager>(gm, g =>
 		{
 			g.mySkin = Skin(); g.demo_startup = Tex(); g.whiteloaderbar = Tex();
 			g.audioclip = music.transform;
-			g.track_menu = Clip("track_menu"); g.track_game_slow = Clip("track_game_slow"); g.track_game_fast = Clip("track_game_fast");
+			g.track_menu = menuTrack; g.track_game_slow = Clip("track_game_slow"); g.track_game_fast = Clip("track_game_fast");
 		});
 		for (int i = 0; i < BuiltInLevels.Length; i++)
 		{

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,10 +22,25 @@ public sealed class Game
 	{
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "cd-prefs-" + Guid.NewGuid());
 		Environment.SetEnvironmentVariable("PLAYER_PREFS", Prefs);
-		foreach (var type in typeof(GameManager).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.IsGenericTypeDefinition))
-			type.TypeInitializer.Invoke(null, null);
+		ResetStatics();
 		Player = new CommandProcessor(Lines.Add);
 		Player.Start(args);
+	}
+
+	static Dictionary<FieldInfo, object> pristine;
+
+	/// <summary>The game's statics as at its first start: plain values restored, collections new and empty.</summary>
+	static void ResetStatics()
+	{
+		var types = typeof(GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).ToList();
+		var fields = types.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly).ToList();
+		if (pristine == null) pristine = fields.ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var f in fields)
+		{
+			object v = pristine[f];
+			if (v == null || v is string || v.GetType().IsValueType) f.SetValue(null, v);
+			else if (v is System.Collections.ICollection) f.SetValue(null, Activator.CreateInstance(v.GetType()));
+		}
 	}
 
 	/// <summary>Runs commands; returns what they printed.</summary>
@@ -44,7 +60,7 @@ public sealed class Game
 	}
 
 	public string Show() { return Run("show"); }
-	public GUIControl Control(string text) { return GUI.Controls.FirstOrDefault(c => c.Text == text || c.Style == text || c.Tooltip == text); }
+	public GUIControl Control(string text) { return GUI.Controls.FirstOrDefault(c => c.Kind == text || c.Text == text || c.Style == text || c.Tooltip == text); }
 }
 
 public sealed class Server : IDisposable
