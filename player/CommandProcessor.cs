@@ -34,7 +34,7 @@ public class CommandProcessor
 		string rest = words.Length > 1 ? words[1] : "";
 		switch (words[0])
 		{
-			case "quit": return false;
+			case "quit": Engine.Quit(); return false;
 			case "wait":
 				int frames = (int)Math.Round(float.Parse(rest, CultureInfo.InvariantCulture) / Engine.FrameTime);
 				for (int i = 0; i < frames && !Engine.QuitRequested; i++) Engine.RunFrame();
