@@ -1,7 +1,6 @@
 // Issue 10: user levels online: the gallery, downloading, removing, sharing, one's levels at launch, the all-levels gallery.
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
@@ -24,9 +23,7 @@ public class GalleryTests
 
 	static Game Full(string args = null)
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "cd-prefs-" + Guid.NewGuid());
-		File.WriteAllText(prefs, "userid\tme\n");
-		var game = new Game(prefs, args == null ? new string[0] : new[] { args }).ToTitle();
+		var game = new Game(Web.Prefs("userid\tme\n"), args == null ? new string[0] : new[] { args }).ToTitle();
 		GameManager.Demo = false;
 		game.Run("wait 0.1");
 		return game;

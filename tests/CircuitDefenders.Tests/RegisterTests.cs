@@ -9,11 +9,9 @@ using Xunit;
 public class RegisterTests
 {
 	/// <summary>A start of the full version: the test itself sets Demo off before _Setup loads.</summary>
-	static Game FullStart(string prefsText = "")
+	static Game FullStart()
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "cd-prefs-" + Guid.NewGuid());
-		File.WriteAllText(prefs, prefsText);
-		var game = new Game(prefs);
+		var game = new Game();
 		GameManager.Demo = false;
 		game.Player.Start();
 		game.Run("wait 0.1");
@@ -72,8 +70,7 @@ public class RegisterTests
 	public void TheCustomerCheckClearsTheRegistration()
 	{
 		using var server = new Server();
-		string prefs = Path.Combine(Path.GetTempPath(), "cd-prefs-" + Guid.NewGuid());
-		File.WriteAllText(prefs, "iWoz\tSERIAL-1\n");
+		string prefs = Web.Prefs("iWoz\tSERIAL-1\n");
 		var game = new Game(prefs).ToTitle();
 		GameManager.iWoz = PlayerPrefs.GetString("iWoz");
 		GameManager.instance.StartCoroutine(GameManager.instance.getCustomerOk());

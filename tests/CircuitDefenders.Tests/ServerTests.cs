@@ -1,6 +1,7 @@
 // Issue 4: the server stand-in, WWW through GAME_SERVER, the version check and the high score table.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using UnityEngine;
@@ -21,6 +22,12 @@ static class Web
 	{
 		Post(s, "postscore_15.asp", "userid", userid, "levelid", "0", "levelname", "Boot Sector", "levelowner", "Quamelin", "gametime", "60",
 			"wavenum", "3", "name", name, "rank", "Private", "towers", "2", "enemies", "9", "bank", "5", "spent", "20", "score", "" + score, "diff", "" + diff);
+	}
+	public static string Prefs(string text)
+	{
+		string prefs = Path.Combine(Path.GetTempPath(), "cd-prefs-" + Guid.NewGuid());
+		File.WriteAllText(prefs, text);
+		return prefs;
 	}
 	public static void Down() { Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9"); }
 }
@@ -85,8 +92,8 @@ public class ServerTests
 	{
 		using var server = new Server();
 		Web.Score(server, "Them", 90, 0);
-		Web.Score(server, "Me", 10, 0, "");
-		var game = new Game().ToTitle();
+		Web.Score(server, "Me", 10, 0, "me");
+		var game = new Game(Web.Prefs("userid\tme\n")).ToTitle();
 		GameManager.Demo = false;
 		game.Run("click High Scores", "wait 1", "click All Scores", "wait 0.1");
 		Assert.NotNull(game.Control("My Scores"));
