@@ -152,12 +152,12 @@ namespace UnityEngine
 
 			foreach (var b in Behaviours()) if (b.enabled && b.started) Send(b, "Update");
 			var hovered = Physics.UnderMouse();
-			if (hovered != null) SendToObject(hovered.gameObject, "OnMouseOver");
+			if (hovered != null) foreach (var b in hovered.gameObject.components.OfType<MonoBehaviour>().Where(m => m.started).ToList()) Send(b, "OnMouseOver");
 
 			ResumeCoroutines(false);
 
 			GUI.BeginFrame();
-			foreach (var b in Behaviours()) if (b.enabled) { GUI.BeginBehaviour(); Send(b, "OnGUI"); }
+			foreach (var b in Behaviours()) if (b.enabled && b.started) { GUI.BeginBehaviour(); Send(b, "OnGUI"); }
 			GUI.EndFrame();
 
 			ResumeCoroutines(true);

@@ -43,7 +43,7 @@ public class LB_ObjectSelector: MonoBehaviour
 				this.canClick = true;
 				this.GameLogic.helpTextMessage = string.Empty;
 			}
-			this.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Mathf.Round(Input.mousePosition.x + this.mOffX / this.grid) * this.grid, Mathf.Round(Input.mousePosition.y + this.mOffY / this.grid) * this.grid, Camera.main.nearClipPlane));
+			this.transform.position = Camera.main.ScreenToWorldPoint(new Vector3(Mathf.Round((Input.mousePosition.x + this.mOffX) / this.grid) * this.grid, Mathf.Round((Input.mousePosition.y + this.mOffY) / this.grid) * this.grid, Camera.main.nearClipPlane));
 			if (this.GameLogic.guiHover != string.Empty)
 			{
 				this.canClick = false;
@@ -113,7 +113,7 @@ public class LB_ObjectSelector: MonoBehaviour
 							this.GameLogic.drawWP();
 							return;
 						}
-						num = waypoint.myNum;
+						num = ((mapElement) this.GameLogic.mySelectedItem.GetComponent("mapElement")).myNum;
 						this.GameLogic.mapElements.RemoveAt(checked(num - 1));
 						UnityEngine.Object.Destroy(this.GameLogic.mySelectedItem.gameObject);
 						GameObject[] mapObjects = GameObject.FindGameObjectsWithTag("map_element");

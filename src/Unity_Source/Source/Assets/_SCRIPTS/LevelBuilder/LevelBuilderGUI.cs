@@ -386,6 +386,7 @@ using Boo.Lang;
 								GameManager.s3Levels.Add(ld);
 								int newLevelID = GameManager.s3Levels.Count-1;
 								GameManager.levelToEdit = newLevelID;
+								lDetails = ld;
 								GameLogic.StartCoroutine(GameLogic.uploadlevel(newLevelID,GameLogic.wayPoints,GameLogic.mapElements));
 								showSaveDialog = false;
 							}else{
