@@ -16,7 +16,6 @@ public static partial class Scenes
 		var road = Obj("roadRenderer", prefabs, Vector3.zero, "lb_road");
 		Add<LineRenderer>(road);
 		Transform[] elements = MapElements(prefabs);
-		foreach (var e in elements) { e.gameObject.tag = "map_element"; e.gameObject.layer = MapLayer; }
 
 		var board = Board();
 		var ground = Obj("Ground", null, new Vector3(0, -0.5f, 0), "ground");

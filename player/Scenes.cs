@@ -85,7 +85,7 @@ public static partial class Scenes
 		var result = new Transform[MapElementNames.Length];
 		for (int i = 0; i < result.Length; i++)
 		{
-			var go = Obj(MapElementNames[i], holder, Vector3.zero, "mapElement");
+			var go = Obj(MapElementNames[i], holder, Vector3.zero, "map_element", MapLayer);
 			go.transform.localScale = new Vector3(4, 2, 4);
 			Show(go);
 			Box(go, Vector3.one);
