@@ -146,6 +146,7 @@ namespace UnityEngine
 					Time.deltaTime = Time.fixedDeltaTime;
 					foreach (var b in Behaviours()) if (b.enabled && b.started) Send(b, "FixedUpdate");
 					Physics.Step(Time.fixedDeltaTime);
+					DestroyQueued();
 				}
 				Time.deltaTime = delta;
 			}
@@ -162,16 +163,22 @@ namespace UnityEngine
 
 			ResumeCoroutines(true);
 
-			foreach (var d in delayedDestroys.Where(d => d.Value <= time).ToList()) { delayedDestroys.Remove(d); Object.Destroy(d.Key); }
-			foreach (var o in destroyQueue.ToList()) Kill(o);
-			destroyQueue.Clear();
-			objects.RemoveAll(g => g.destroyed);
+			DestroyQueued();
 			if (levelToLoad != null)
 			{
 				string name = levelToLoad;
 				levelToLoad = null;
 				LoadScene(name);
 			}
+		}
+
+		/// <summary>Objects destroyed go at the end of each fixed step and of the frame, as Unity's delayed destroy does.</summary>
+		static void DestroyQueued()
+		{
+			foreach (var d in delayedDestroys.Where(d => d.Value <= time).ToList()) { delayedDestroys.Remove(d); Object.Destroy(d.Key); }
+			foreach (var o in destroyQueue.ToList()) Kill(o);
+			destroyQueue.Clear();
+			objects.RemoveAll(g => g.destroyed);
 		}
 
 		static void ResumeCoroutines(bool endOfFrame)
