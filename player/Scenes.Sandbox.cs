@@ -150,6 +150,7 @@ public static partial class Scenes
 				enemy.myTurret = turret?.transform;
 				enemy.myShootFrom = Obj("shootFrom", turret ? turret.transform : go.transform, new Vector3(0, 1, 1.6f)).transform;
 				enemy.mzBlast = Effect(prefabs, "mzBlast");
+				enemy._radius = 10; enemy._rate = 1;
 				var shot = Shot(prefabs, i == 3 ? "shell" : "missileEnemy");
 				if (i == 3) Add<ProjectileLogicEnemy>(shot, p => { p.mySpeed = 20; p.myDamage = 10; });
 				else Add<MissileLogicEnemy>(shot, p => { p.mySpeed = 10; p.myDamage = 15; p.myRadius = 8; p.myExplosion = explosion; p.myExhaust = Exhaust(shot); });

@@ -158,7 +158,7 @@ namespace UnityEngine
 			ResumeCoroutines(false);
 
 			GUI.BeginFrame();
-			foreach (var b in Behaviours()) if (b.enabled) { GUI.BeginBehaviour(); Send(b, "OnGUI"); }
+			foreach (var b in Behaviours()) if (b.enabled && b.started) { GUI.BeginBehaviour(); Send(b, "OnGUI"); }
 			GUI.EndFrame();
 
 			ResumeCoroutines(true);
