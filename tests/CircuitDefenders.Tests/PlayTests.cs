@@ -10,6 +10,11 @@ public class PlayTests
 	{
 		var game = new Game().ToTitle();
 		if (!firstPlay) game.Run("click Game Options", "wait 1", "click Show First Play Instructions Each Launch", "click Save and Close", "wait 1");
+		return Enter(game);
+	}
+	/// <summary>Clicks the title's circuit and waits for the game.</summary>
+	internal static Game Enter(Game game)
+	{
 		game.Run("click boxEmpty");
 		for (int i = 0; i < 100 && Engine.LoadedLevel != "_Sandbox"; i++) game.Run("wait 0.02");
 		Assert.Equal("_Sandbox", Engine.LoadedLevel);
@@ -17,7 +22,7 @@ public class PlayTests
 		return game;
 	}
 	/// <summary>Into the game and past the first-play screen.</summary>
-	internal static Game Started() { var game = Play(); game.Run("click firstStart", "wait 0.1"); return game; }
+	internal static Game Started(Game game = null) { game = game == null ? Play() : Enter(game); game.Run("click firstStart", "wait 0.1"); return game; }
 
 	internal static GameLogic Logic { get { return (GameLogic)GameObject.Find("_GameLogic").GetComponent("GameLogic"); } }
 	internal static AudioSource Voice { get { return GameObject.Find("_VoiceOver").audio; } }

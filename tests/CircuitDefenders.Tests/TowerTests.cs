@@ -9,12 +9,13 @@ public class TowerTests
 	/// <summary>The mouse where the selector's marker (5, 26 pixels off the cursor) lands on board point x, z.</summary>
 	internal static string At(float x, float z) { return "mouse " + (512 + 9.6f * x - 5) + " " + (384 + 9.6f * z - 26); }
 
-	/// <summary>Picks tower kind N with the arrows and places it at x, z, as a player does.</summary>
+	/// <summary>Picks tower kind N with the arrows, places it at x, z and clears the pick, as a player does.</summary>
 	internal static TowerLogic Place(Game game, int kind, float x, float z)
 	{
 		for (int i = 0; i < kind; i++) game.Run("click TOWER_BUTTON_RIGHT");
 		game.Run("click TOWER_BUTTON", At(x, z), "down", "up");
 		for (int i = 0; i < kind; i++) game.Run("click TOWER_BUTTON_LEFT");
+		game.Run("key Space");
 		return Towers.Single(t => Vector3.Distance(t.transform.position, new Vector3(x, 0, z)) < 0.1f);
 	}
 	internal static TowerLogic[] Towers { get { return Engine.LiveObjects().Where(g => g.tag == "tower" && g.activeInHierarchy).Select(g => (TowerLogic)g.GetComponent("TowerLogic")).ToArray(); } }
