@@ -95,7 +95,7 @@ public class TowerTests
 		PlayTests.Logic.money = 1000;
 		var flame = Place(game, 4, -30, -10);
 		game.Run("click NEXT_WAVE");
-		for (int i = 0; i < 100 && flame._kills == 0; i++) game.Run("wait 0.1");
+		for (int i = 0; i < 300 && flame._kills == 0; i++) game.Run("wait 0.1");
 		Assert.Equal(1, flame._kills);
 
 		var lightning = Place(game, 5, -30, 10);

@@ -429,8 +429,8 @@ public class GameGUI : MonoBehaviour
                         if (GUILayout.Button("Save Score & EXIT", new GUILayoutOption[] { GUILayout.Width(180) }))
                         {
                             PlayerPrefs.SetString("uname", GameManager.uname);
-                            this.GameLogic.StartCoroutine(this.GameLogic.saveScore());
                             this.GameLogic.gameScore = 5;
+                            this.GameLogic.StartCoroutine(this.GameLogic.saveScore());
                         }
                     }
                     else
