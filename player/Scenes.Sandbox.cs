@@ -37,7 +37,7 @@ public static partial class Scenes
 
 		var game = Add<GameLogic>(Obj("_GameLogic"), g =>
 		{
-			g.gameVO = voice; g.baseRoadMaterial = Mat("Road");
+			g.gameVO = voice;
 			g.Gravel_Road_Straight = straight;
 			g.Gravel_Road_Circle = RoadPiece(prefabs, "Gravel_Road_Circle");
 			g.enemyObjectsHigh = g.enemyObjectsLow = Enemies(prefabs);
@@ -142,7 +142,7 @@ public static partial class Scenes
 			{
 				e._name = go.name; e._desc = EnemyKinds[i][1]; e.enemyNum = i; e.myStartHealth = e.myHealth = int.Parse(EnemyKinds[i][2]);
 				e.myExplosion = explosion; e.myMoney = money.transform; e.mySelection = selection; e.myHealthImages = healthImages;
-				e.targetMask = 1 << TowerLayer; e.myExplosionSound = Clip("explode");
+				e.targetMask = 1 << TowerLayer;
 			});
 			if (i >= 3)
 			{

@@ -115,6 +115,7 @@ public class PlayTests
 		for (int i = 0; i < 60 && Logic.enemiesSucceded == 0; i++) game.Run("wait 1");
 		Assert.Equal("danger", Voice.clip.name);
 		Assert.Equal(1, Logic.enemiesSucceded);
+		Assert.Equal(2, Time.timeScale);
 		for (int i = 0; i < 60 && !Logic.gameOver; i++) game.Run("wait 1");
 		Assert.Equal(10, Logic.enemiesSucceded);
 		Assert.Equal("gameover", Voice.clip.name);
