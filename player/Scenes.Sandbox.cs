@@ -24,7 +24,6 @@ public static partial class Scenes
 		mesh.localPosition = box.center; mesh.localScale = box.size;
 		Show(mesh.gameObject);
 		Transform[] elements = MapElements(prefabs);
-		foreach (var e in elements) e.tag = "map_element";
 		var roads = Obj("_RoadElements");
 		Add<boundsMaker>(roads);
 		var spawner = Obj("EnemySpawner", prefabs);
