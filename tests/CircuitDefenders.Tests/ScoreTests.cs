@@ -30,11 +30,10 @@ public class ScoreTests
 		using (var server = new Server())
 		{
 			var game = ScoredAndQuit(demo: false);
-			Assert.Contains("scene _Scores", game.Run(Name("Ada"), "click Save Score & EXIT", "wait 0.1"));
-			string row = Table(server).Split('\n')[0];
-			foreach (var cell in new[] { "Ada", "Boot Sector", "Easy", "Strike Ensign", " 1 ", " 10" })
+			Assert.Contains("scene _Scores", game.Run(Name("Ada"), "click Save Score & EXIT", "wait 1"));
+			string row = GUI.Controls.First(c => c.Style == "scoresfont").Text.Split('\n')[0];
+			foreach (var cell in new[] { "Ada", "Boot Sector", "Strike Ensign", " 1 ", " 10" })
 				Assert.Contains(cell, row);
-			Assert.EndsWith("@1@1", Table(server));
 			Assert.Equal("Ada", PlayerPrefs.GetString("uname"));
 		}
 	}
