@@ -166,8 +166,6 @@ namespace UnityEngine
 
 		public static void Label(GUIContent content, params GUILayoutOption[] options) { GUI.Record("Label", content, null, null); }
 		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Label", content, style, null); }
-		public static void Box(GUIContent content, params GUILayoutOption[] options) { GUI.Record("Box", content, null, null); }
-		public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.Record("Box", content, style, null); }
 		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return Button(content, null, options); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.Pressed(GUI.Record("Button", content, style, null)); }
 		public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) { return Toggle(value, content, null, options); }

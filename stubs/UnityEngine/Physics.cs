@@ -90,7 +90,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity = Vector3.zero;
-		public bool isKinematic, useGravity;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 	}
 
@@ -201,7 +200,7 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			foreach (var rb in Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
-				if (!rb.isKinematic) rb.transform.position += rb.velocity * dt;
+				rb.transform.position += rb.velocity * dt;
 			ParticleEmitter.StepAll(dt);
 
 			var colliders = All(-1);

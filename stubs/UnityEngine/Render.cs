@@ -22,7 +22,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) {}
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public void Apply() {}
@@ -111,7 +110,6 @@ namespace UnityEngine
 	public class Light : Component
 	{
 		public bool enabled = true;
-		public float intensity = 1;
 	}
 
 	public class Camera : Component

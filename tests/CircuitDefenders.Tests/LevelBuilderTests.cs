@@ -202,8 +202,9 @@ public class LevelBuilderTests
 		tex.SetPixels(new[] { new Color(1, 0, 0, 1), new Color(0, 1, 0, 1), new Color(0, 0, 1, 1), new Color(1, 1, 1, 0) });
 		Texture2D small = LevelBuilderLogic.TextureResize(tex, 4, 4, true);
 		Assert.Equal((4, 4), (small.width, small.height));
-		Assert.Equal(new Color(1, 0, 0, 1), small.GetPixel(0, 0));
-		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.75f), small.GetPixel(1, 1));
-		Assert.Equal(new Color(0.5f, 0.5f, 0, 1), small.GetPixel(1, 0));
+		Color[] pixels = small.GetPixels();
+		Assert.Equal(new Color(1, 0, 0, 1), pixels[0]);
+		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 0.75f), pixels[5]);
+		Assert.Equal(new Color(0.5f, 0.5f, 0, 1), pixels[1]);
 	}
 }
