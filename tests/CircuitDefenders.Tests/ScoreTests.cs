@@ -1,7 +1,6 @@
 // Issue "Game over and save the score": saving behind the demo check, refusals, and the demo's box.
 using System;
 using System.Linq;
-using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -22,7 +21,6 @@ public class ScoreTests
 		return game;
 	}
 	static string Name(string name) { return "set " + GUI.Controls.First(c => c.Kind == "TextField").Index + " " + name; }
-	static string Table(Server server) { return Uri.UnescapeDataString(new HttpClient().GetStringAsync(server.Url + "/CircuitDefenders/get_score_15.asp?num=0").Result); }
 
 	[Fact]
 	public void TheScoreIsSavedToTheHighScoreTable()
@@ -49,7 +47,7 @@ public class ScoreTests
 			game = ScoredAndQuit(demo: false);
 			game.Run(Name("shithead"), "click Save Score & EXIT");
 			Assert.Contains("\"You need to change your High Score name.\"", game.Show());
-			Assert.EndsWith("@0@0", Table(server));
+			Assert.EndsWith("@0@0", Web.Get(server, "get_score_15.asp?num=0"));
 		}
 		Environment.SetEnvironmentVariable("GAME_SERVER", url);
 		try

@@ -19,7 +19,7 @@ public class TowerTests
 		return Towers.Single(t => Vector3.Distance(t.transform.position, new Vector3(x, 0, z)) < 0.1f);
 	}
 	internal static TowerLogic[] Towers { get { return Engine.LiveObjects().Where(g => g.tag == "tower" && g.activeInHierarchy).Select(g => (TowerLogic)g.GetComponent("TowerLogic")).ToArray(); } }
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
+	internal static bool Shown(string name) { return GameObject.Find(name) != null; }
 
 	[Fact]
 	public void TowersAreBoughtAndPlacedOnFreeGroundOnly()

@@ -16,7 +16,6 @@ public class WindowTests
 		game.Run(ClickAt(gun.transform.position));
 		return game;
 	}
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
 	[Fact]
 	public void SelectedTowersAndEnemiesShowTheirWindows()
@@ -25,14 +24,14 @@ public class WindowTests
 		string window = game.Show();
 		foreach (var text in new[] { "Window \"Gun\"", "\"Value $20\"", "\"100 hp \"", "\"5 hp \"", "\"75.0 p/m \"", "\"10 units \"", "\"0 shots fired\"", "\"0 kills\"" })
 			Assert.Contains(text, window);
-		Assert.True(Shown("Gun Tower(Clone)/selection") && Shown("Gun Tower(Clone)/radius"));
+		Assert.True(TowerTests.Shown("Gun Tower(Clone)/selection") && TowerTests.Shown("Gun Tower(Clone)/radius"));
 		game.Run("click icon_minus");
 		Assert.Contains("tower_property_min\t1", File.ReadAllText(game.Prefs));
 		game.Run("click icon_plus");
 		Assert.Contains("tower_property_min\t0", File.ReadAllText(game.Prefs));
 		game.Run("key Space", "wait 0.1");
 		Assert.Null(game.Control("Window"));
-		Assert.False(Shown("Gun Tower(Clone)/selection"));
+		Assert.False(TowerTests.Shown("Gun Tower(Clone)/selection"));
 
 		game.Run("click NEXT_WAVE", "wait 3.3");
 		var enemy = (EnemyLogic)PlayTests.Enemies.Single().GetComponent("EnemyLogic");
