@@ -102,7 +102,8 @@ namespace UnityEngine
 			content = content ?? new GUIContent();
 			var c = new GUIControl { Index = drawing.Count, Kind = kind, Text = content.text ?? "", Tooltip = content.tooltip ?? "", Style = style?.name ?? "", Disabled = !enabled };
 			drawing.Add(c);
-			if (rect is Rect r && c.Tooltip != "")
+			// as in Unity's event pass, a pass that delivers a click or a set fills no tooltip
+			if (rect is Rect r && c.Tooltip != "" && clickIndex < 0 && setIndex < 0)
 			{
 				Vector2 o = origins.Peek();
 				var mouse = new Vector2(Input.mousePosition.x - o.x, Screen.height - Input.mousePosition.y - o.y);

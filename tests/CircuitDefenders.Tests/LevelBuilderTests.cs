@@ -113,6 +113,8 @@ public class LevelBuilderTests
 		Assert.Contains("\"Saving & Uploading Level\"", game.Show());
 		game.Run("wait 0.3");
 		Assert.Contains("\"Editing Level: Loop\"", game.Show());
+		Lay(game, 0, -20);
+		Assert.Equal(4, Joins().Length);
 		var level = (LevelDetails)GameManager.s3Levels[2];
 		Assert.Equal(1, level.lID);
 		Assert.Equal("-20,0|0,20|20,0|", level.lWaypoints);
