@@ -1,4 +1,4 @@
-// The player's command processor: the typed commands of DESIGN.md, for the program, tests and other harnesses.
+// The player's command processor: the typed commands the README lists, for the program, tests and other harnesses.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -125,7 +125,7 @@ public static partial class Scenes
 		var gm = Obj("_GameManager");
 		Add<GameManager>(gm, g =>
 		{
-			g.mySkin = Skin(); g.demo_startup = Tex(); g.whiteloaderbar = Tex();
+			g.mySkin = Skin(); g.demo_startup = Tex(); g.whiteloaderbar = Tex(); g.menuMAPrt = new RenderTexture();
 			g.audioclip = music.transform;
 			g.track_menu = menuTrack; g.track_game_slow = Clip("track_game_slow"); g.track_game_fast = Clip("track_game_fast");
 		});

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop (not Unity's code): the object registry, scene loading,
-// messages found by reflection, coroutines and the frame, as DESIGN.md lays them out.
+// messages found by reflection, coroutines and the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
