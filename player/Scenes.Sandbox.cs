@@ -78,7 +78,7 @@ public static partial class Scenes
 			Obj("fighterLaunch", null, corner, "fighterLaunch");
 		Box(Obj("Ground", null, new Vector3(0, -0.5f, 0), "ground"), new Vector3(100, 1, 75));
 		Cam("POV Camera", "pov_camera", Vector3.zero, 5);
-		Cam("Main Camera", "MainCamera", new Vector3(0, 50, 0), 40);
+		Add<CameraLogic>(Cam("Main Camera", "MainCamera", new Vector3(0, 50, 0), 40).gameObject);
 	}
 
 	/// <summary>A one-shot effect (explosion, muzzle blast): Counter grows it and lets it go.</summary>

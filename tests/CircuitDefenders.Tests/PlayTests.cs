@@ -21,8 +21,8 @@ public class PlayTests
 		game.Run("wait 0.1");
 		return game;
 	}
-	/// <summary>Into the game and past the first-play screen.</summary>
-	internal static Game Started(Game game = null) { game = game == null ? Play() : Enter(game); game.Run("click firstStart", "wait 0.1"); return game; }
+	/// <summary>Into the game, the camera settled on the level, and past the first-play screen.</summary>
+	internal static Game Started(Game game = null) { game = game == null ? Play() : Enter(game); game.Run("wait 3", "click firstStart", "wait 0.1"); return game; }
 
 	internal static GameLogic Logic { get { return (GameLogic)GameObject.Find("_GameLogic").GetComponent("GameLogic"); } }
 	internal static AudioSource Voice { get { return GameObject.Find("_VoiceOver").audio; } }
@@ -142,10 +142,11 @@ public class PlayTests
 
 		Assert.Contains("Label \"2.0\" (TOP_TEXT_SM)", game.Run("key RightBracket", "key RightBracket", "key RightBracket", "show"));
 		Assert.Contains("Label \"1.0\" (TOP_TEXT_SM)", game.Run("key LeftBracket", "show"));
-		game.Run("key LeftControl");
-		Assert.True(Logic.amZooming);
-		game.Run("key LeftControl");
-		Assert.False(Logic.amZooming);
+		Assert.Equal(GameManager.camBounds, Camera.main.orthographicSize, 1);
+		game.Run("key LeftControl", "wait 3");
+		Assert.Equal(GameManager.camBounds / 2, Camera.main.orthographicSize, 1);
+		game.Run("key LeftControl", "wait 3");
+		Assert.Equal(GameManager.camBounds, Camera.main.orthographicSize, 1);
 
 		string quit = game.Run("key Escape", "show");
 		Assert.Contains("\"W A N T  T O  Q U I T ?\"", quit);

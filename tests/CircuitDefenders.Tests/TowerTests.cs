@@ -7,7 +7,7 @@ using Xunit;
 public class TowerTests
 {
 	/// <summary>The mouse where the selector's marker (5, 26 pixels off the cursor) lands on board point x, z.</summary>
-	internal static string At(float x, float z) { return "mouse " + (512 + 9.6f * x - 5) + " " + (384 + 9.6f * z - 26); }
+	internal static string At(float x, float z) { Vector3 s = Camera.main.WorldToScreenPoint(new Vector3(x, 0, z)); return "mouse " + (s.x - 5) + " " + (s.y - 26); }
 
 	/// <summary>Picks tower kind N with the arrows, places it at x, z and clears the pick, as a player does.</summary>
 	internal static TowerLogic Place(Game game, int kind, float x, float z)

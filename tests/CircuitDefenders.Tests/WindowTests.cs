@@ -7,7 +7,7 @@ using Xunit;
 public class WindowTests
 {
 	/// <summary>Clicks the board where world point p shows.</summary>
-	static string[] ClickAt(Vector3 p) { return new[] { "mouse " + (512 + 9.6f * p.x) + " " + (384 + 9.6f * p.z), "down", "up" }; }
+	static string[] ClickAt(Vector3 p) { Vector3 s = Camera.main.WorldToScreenPoint(p); return new[] { "mouse " + s.x + " " + s.y, "down", "up" }; }
 	static Game WithGun(out TowerLogic gun, Game game = null)
 	{
 		game = PlayTests.Started(game);
