@@ -19,7 +19,7 @@ public class LevelBuilderTests
 	/// <summary>The cursor on what lies at (x, z).</summary>
 	static string On(float x, float z) { Vector3 s = ScreenAt(x, z); return "mouse " + s.x + " " + s.y; }
 	/// <summary>The cursor where the selector (5, 26 pixels off the cursor) is over (x, z).</summary>
-	static string Aim(float x, float z) { Vector3 s = ScreenAt(x, z); return "mouse " + (s.x - 5) + " " + (s.y - 26); }
+	static string Aim(float x, float z) { return TowerTests.At(x, z); }
 	static void Lay(Game game, params float[] xz)
 	{
 		game.Run("hold Space");

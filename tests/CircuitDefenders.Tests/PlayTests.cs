@@ -144,8 +144,10 @@ public class PlayTests
 		Assert.Contains("Label \"1.0\" (TOP_TEXT_SM)", game.Run("key LeftBracket", "show"));
 		Assert.Equal(GameManager.camBounds, Camera.main.orthographicSize, 1);
 		game.Run("key LeftControl", "wait 3");
+		Assert.True(Logic.amZooming);
 		Assert.Equal(GameManager.camBounds / 2, Camera.main.orthographicSize, 1);
 		game.Run("key LeftControl", "wait 3");
+		Assert.False(Logic.amZooming);
 		Assert.Equal(GameManager.camBounds, Camera.main.orthographicSize, 1);
 
 		string quit = game.Run("key Escape", "show");
