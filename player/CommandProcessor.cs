@@ -36,7 +36,9 @@ public class CommandProcessor
 		{
 			case "quit": Engine.Quit(); return false;
 			case "wait":
-				int frames = (int)Math.Round(float.Parse(rest, CultureInfo.InvariantCulture) / Engine.FrameTime);
+				float seconds;
+				if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) { output("not a number " + rest); break; }
+				int frames = (int)Math.Round(seconds / Engine.FrameTime);
 				for (int i = 0; i < frames && !Engine.QuitRequested; i++) Engine.RunFrame();
 				break;
 			case "show":
@@ -64,22 +66,26 @@ public class CommandProcessor
 				break;
 			case "set":
 				string[] parts = rest.Split(' ', 2);
-				GUI.Set(int.Parse(parts[0]), parts.Length > 1 ? parts[1] : "");
+				if (!int.TryParse(parts[0], out index)) { output("not a number " + parts[0]); break; }
+				GUI.Set(index, parts.Length > 1 ? parts[1] : "");
 				Settle();
 				break;
 			case "mouse":
 				string[] xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-				Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0);
+				float x, y;
+				if (xy.Length < 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) { output("not a position " + rest); break; }
+				Input.mousePosition = new Vector3(x, y, 0);
 				break;
 			case "down": Input.PressMouse(); Settle(); break;
 			case "up": Input.ReleaseMouse(); Settle(); break;
 			case "key":
-				KeyCode k = Enum.Parse<KeyCode>(rest);
+				KeyCode k;
+				if (!Enum.TryParse(rest, out k)) { output("unknown key " + rest); break; }
 				Input.PressKey(k); Engine.RunFrame();
 				Input.ReleaseKey(k); Engine.RunFrame();
 				break;
-			case "hold": Input.PressKey(Enum.Parse<KeyCode>(rest)); break;
-			case "release": Input.ReleaseKey(Enum.Parse<KeyCode>(rest)); break;
+			case "hold": if (Enum.TryParse(rest, out k)) Input.PressKey(k); else output("unknown key " + rest); break;
+			case "release": if (Enum.TryParse(rest, out k)) Input.ReleaseKey(k); else output("unknown key " + rest); break;
 			default: output("unknown command " + words[0]); break;
 		}
 		return !Engine.QuitRequested;

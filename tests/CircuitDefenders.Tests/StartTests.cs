@@ -7,6 +7,7 @@ public class StartTests
 	public void TheDemoSplashWaitsThenPlayDemoReachesTheTitle()
 	{
 		var game = new Game();
+		Assert.Contains("unknown key space", game.Run("key space"));
 		string splash = game.Show();
 		Assert.Contains("[0] Button \"Play Demo\" disabled", splash);
 		Assert.Contains("Button \"Buy Full Version\"", splash);
