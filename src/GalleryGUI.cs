@@ -191,7 +191,6 @@ public class GalleryGUI : MonoBehaviour
 		GUI.enabled = true;
 		if (GUILayout.Button("MAIN MENU", GUILayout.Width(90), GUILayout.Height(30)))
 		{
-			StartCoroutine(doFader("OUT"));
 			StartCoroutine(gotoLevel("menu"));
 		}
 		GUILayout.EndHorizontal();
@@ -225,7 +224,7 @@ public class GalleryGUI : MonoBehaviour
 			yield return null;
 		}
 
-		if (www.error == null) 
+		if (www.error == null && www.isDone) 
 			fileIO.wwwload(www.data,"yes");
 		else
 			print ("Could not load gallery level");
@@ -243,6 +242,7 @@ public class GalleryGUI : MonoBehaviour
 		
 		float error_timer = 0;
 		int current = 0;
+		foreach (userLevelDetails old in userLevels) if (old.lThumbnail != thumbnailLoading) Destroy(old.lThumbnail);
 		userLevels.Clear();
 		
 		//grab the level count
@@ -267,14 +267,15 @@ public class GalleryGUI : MonoBehaviour
 			debugText = debugText + "Error getting to S3 server to get level count!\n";
 			loadinglevelsstatus = "ERROR ACCESSING QUAMELIN GAME SERVER";	
 			yield return new WaitForSeconds(1);
+			readyPage = true;
+			yield break;
 		}
 		else
 		{
 			if (www.isDone)
 			{
-				if (www.data != null)
+				if (www.data != null && int.TryParse(www.data, out current))
 				{
-					current = int.Parse(www.data);
 					recs = current;
 					debugText = debugText + recs + " levels found\n";
 					
@@ -391,6 +392,7 @@ public class GalleryGUI : MonoBehaviour
 			l2.lThumbnail = foundTexture;
 			userLevels[s3level] = l2;
 		}
+		else Destroy(foundTexture);
 		yield return null;
 	}
 

@@ -2,7 +2,9 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -73,8 +75,9 @@ public class GalleryTests
 		try
 		{
 			var game = new Game().ToTitle();
-			game.Run("click User Level Gallery", "wait 0.7");
+			game.Run("click User Level Gallery", "wait 2");
 			Assert.NotNull(game.Control("ERROR ACCESSING QUAMELIN GAME SERVER"));
+			Assert.False(game.Control("Most Downloaded").Disabled);
 		}
 		finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
 	}
@@ -138,6 +141,29 @@ public class GalleryTests
 		Assert.Equal("LOADING USER LEVEL 2 of 2", typeof(GameManager).GetField("loadinglevelsstatus", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameManager.instance));
 		game.Run("click D_SEL_R", "click D_SEL_R", "click D_SEL_R");
 		Assert.NotNull(game.Control("Ann: Liked"));
+	}
+
+	[Fact]
+	public void ALevelCountThatIsNoNumberLoadsNoLevels()
+	{
+		var game = Full();
+		var free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		var blank = new HttpListener();
+		blank.Prefixes.Add(url + "/");
+		blank.Start();
+		blank.BeginGetContext(r => blank.EndGetContext(r).Response.Close(), null);
+		Environment.SetEnvironmentVariable("GAME_SERVER", url);
+		try
+		{
+			GameManager.instance.StartCoroutine(GameManager.instance.loadUserLevels("yes"));
+			Assert.DoesNotContain("Exception", game.Run("wait 2.1"));
+			Assert.Equal("NO LEVELS FOUND", typeof(GameManager).GetField("loadinglevelsstatus", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameManager.instance));
+			Assert.False(GameManager.loadinglevels);
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); blank.Stop(); }
 	}
 
 	[Fact]

@@ -184,13 +184,14 @@ public class LevelBuilderTests
 	[InlineData("-20,0|0,20|20,0", "-10,10,0,Chip", "Component intersecting circuit path.")]
 	[InlineData("-20,0|0,20|20,0|-35,0", "", "Circuit join intersecting circuit path.")]
 	[InlineData("-20,0|0,20|20,0", "-30,-20,0,Chip", "")]
+	[InlineData("", "", "")]
 	public void TheErrorRules(string joins, string components, string errors)
 	{
 		var game = new Game().ToTitle();
 		GameManager.s3Levels.Add(new LevelDetails { lName = "Test", lWaypoints = joins, lMapElements = components });
 		GameManager.levelToEdit = 2;
 		Application.LoadLevel("_LevelBuilder");
-		game.Run("wait 0.1");
+		Assert.DoesNotContain("Exception", game.Run("wait 0.1"));
 		var lb = Logic();
 		string[] expected = errors.Split('|', StringSplitOptions.RemoveEmptyEntries);
 		Assert.Equal(expected.Length, lb.num_issues);

@@ -40,6 +40,17 @@ public class TitleTests
 	}
 
 	[Fact]
+	public void WithNoLevelsTheMenuSaysSo()
+	{
+		var game = new Game().ToTitle();
+		GameManager.s3Levels.Clear();
+		string menu = game.Run("wait 0.1", "show");
+		Assert.DoesNotContain("Exception", string.Join("\n", game.Lines));
+		Assert.Contains("\"There are no levels!\"", menu);
+		Assert.True(game.Control("Edit This Level").Disabled);
+	}
+
+	[Fact]
 	public void HardAndCrazyAreNotInTheDemo()
 	{
 		var game = new Game().ToTitle();
@@ -50,16 +61,15 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void TheInstructionsWalkFivePagesAndReturn()
+	public void TheInstructionsWalkSixPagesAndReturn()
 	{
 		var game = new Game().ToTitle();
 		game.Run("click Instructions", "wait 1");
 		Assert.Contains("\"Your Objective\"", game.Show());
-		foreach (var title in new[] { "Buying Towers", "Placing Towers", "Upgrading Towers", "Controlling The Game" })
+		foreach (var title in new[] { "Buying Towers", "Placing Towers", "Upgrading Towers", "Controlling The Game", "About The Level Editor" })
 			Assert.Contains("\"" + title + "\"", game.Run("click Next", "show"));
-		Assert.Contains("\"Game Keyboard Controls\"", game.Show());
 		Assert.True(game.Control("Next").Disabled);
-		Assert.Contains("\"Upgrading Towers\"", game.Run("click Previous", "show"));
+		Assert.Contains("\"Game Keyboard Controls\"", game.Run("click Previous", "show"));
 		game.Run("click Main Menu", "wait 1");
 		Assert.Contains("\"Instructions\"", game.Show());
 	}

@@ -160,7 +160,6 @@ public class GalleryAllGUI : MonoBehaviour {
 			
 			GUILayout.FlexibleSpace();
 			if(GUILayout.Button("MAIN MENU",GUILayout.Width(100), GUILayout.Height(30))){
-						StartCoroutine(doFader("OUT"));
 						StartCoroutine(gotoLevel("menu"));
 			}
 		GUILayout.EndHorizontal();
@@ -268,8 +267,7 @@ public class GalleryAllGUI : MonoBehaviour {
 			yield return new WaitForSeconds(1);
 		}else{
 			if(hs_posta.isDone){
-				if(hs_posta.data!=null)	{
-					numLevels = int.Parse(hs_posta.data);
+				if(hs_posta.data!=null && int.TryParse(hs_posta.data, out numLevels))	{
 					recs=numLevels;
 					debugText+=recs+" levels found\n";	
 				}else{

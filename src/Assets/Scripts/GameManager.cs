@@ -262,8 +262,7 @@ public class GameManager: MonoBehaviour{
 			yield return new WaitForSeconds(1);
 		}
 		else{
-			if(www3.data != null){
-				levels = int.Parse(www3.data);
+			if(www3.data != null && int.TryParse(www3.data, out levels)){
 				if(myLevels=="no"){
 					onlineLevelNum = levels;
 					loadinglevelsstatus = ("FOUND "+levels)+" USER LEVELS";
@@ -294,7 +293,7 @@ public class GameManager: MonoBehaviour{
 					timeout+=Time.deltaTime;
 					yield return 0;
 				}
-				if(www3.progress==1){
+				if(www3.progress==1 && www3.error==null){
 					fileIO.wwwload(www3.data, myLevels);
 					if(myLevels=="no")
 						whiteloaderbarlength=(400*(float.Parse((i+1)+"")/float.Parse(onlineLevelNum+"")));
@@ -476,7 +475,7 @@ public class GameManager: MonoBehaviour{
 		"poobum", " arse", "FUCK","FUCK BUSH","Bitch"};
 		
 		for(int b=0;b<badwords.Length;b++){
-			int i = word.IndexOf(badwords[b]);
+			int i = word.ToLower().IndexOf(badwords[b].ToLower());
 			if(i>-1)
 				return false;
 		}

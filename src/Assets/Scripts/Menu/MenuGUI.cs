@@ -214,7 +214,7 @@ public class MenuGUI : MonoBehaviour
 					helpPage--;
 					if(helpPage<1){helpPage=1;}
 					}
-					if(helpPage<5){
+					if(helpPage<6){
 						GUI.enabled = true;
 						}
 						else{
@@ -223,7 +223,7 @@ public class MenuGUI : MonoBehaviour
 					
 					if(GUILayout.Button("Next", GUILayout.Width (100))){
 					helpPage++;
-					if(helpPage>5){helpPage=5;}
+					if(helpPage>6){helpPage=6;}
 					}
 					GUILayout.FlexibleSpace();
 					GUI.enabled = true;
@@ -471,7 +471,7 @@ public class MenuGUI : MonoBehaviour
 				
 					GUI.color = new Color (GUI.color.r, GUI.color.g, GUI.color.b, 1);	
 					
-					LevelDetails currLevel = (LevelDetails)GameManager.s3Levels[GameManager.levelToPlay];					
+					LevelDetails currLevel = GameManager.s3Levels.Count>0 ? (LevelDetails)GameManager.s3Levels[GameManager.levelToPlay] : new LevelDetails();					
 				
 					if (currLevel.lBan == true){
 						GUI.color = new Color (1, 0, 0, 1);	

@@ -253,12 +253,16 @@ public class LevelBuilderLogic : MonoBehaviour
 
 		GameObject[] oldMarkers = GameObject.FindGameObjectsWithTag("lb_road");
 			for(int i = 0;i < oldMarkers.Length;i++)
+			{
+				Destroy(oldMarkers[i].renderer.material);
 				Destroy(oldMarkers[i]);
+			}
 	}
 
 	public void drawWP()
 	{
 		killWP();
+		if(wayPoints.Count == 0){ numWP = 0; return; }
 		Transform myNewWaypoint;
 		Waypoint myScript;
 		int iWP;
@@ -332,8 +336,10 @@ public class LevelBuilderLogic : MonoBehaviour
 	        Texture2D tex = new Texture2D(width,height,TextureFormat.RGB24, false);
 			tex.ReadPixels(new Rect(0,0,width,height), 0, 0);
 	        tex.Apply();
-			byte[] bytes = TextureResize(tex, 160, 120, true).EncodeToPNG();
+			Texture2D small = TextureResize(tex, 160, 120, true);
+			byte[] bytes = small.EncodeToPNG();
 			Destroy(tex);
+			Destroy(small);
 			
 			showSaveStatus = true;
 			
@@ -519,7 +525,7 @@ public class LevelBuilderLogic : MonoBehaviour
 
 		for(int i = 0;i < bad_words.Length;i += 1)
 		{
-			int n = (int)word.IndexOf(bad_words[i]);
+			int n = (int)word.ToLower().IndexOf(bad_words[i].ToLower());
 			if(n > -1)
 				return false;
 		}

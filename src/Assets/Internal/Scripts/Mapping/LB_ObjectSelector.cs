@@ -289,7 +289,7 @@ public class LB_ObjectSelector: MonoBehaviour
 	{
 		RaycastHit raycastHit = default(RaycastHit);
 		mapItem item = default;
-		if (Physics.Raycast(this.transform.position, Vector3.down, out raycastHit))
+		if (Physics.Raycast(this.transform.position, Vector3.down, out raycastHit) && raycastHit.transform.name.IndexOf("Ground") > -1)
 		{
 			if (raycastHit.transform.name.IndexOf("Ground") > -1)
 			{

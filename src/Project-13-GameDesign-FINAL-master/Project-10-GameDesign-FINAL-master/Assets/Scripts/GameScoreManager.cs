@@ -109,7 +109,7 @@ public class GameScoreManager : MonoBehaviour
 		GUILayout.BeginHorizontal();
 
 		if (readyPage) GUI.enabled = true; else GUI.enabled = false;
-		if (filterNumber > 0) GUI.enabled = true; else GUI.enabled = false;
+		if (filterNumber > 0 && readyPage) GUI.enabled = true; else GUI.enabled = false;
 
 		if (GUILayout.Button("Previous", GUILayout.Width(90), GUILayout.Height(30)))
 		{
@@ -117,7 +117,7 @@ public class GameScoreManager : MonoBehaviour
 			StartCoroutine(GetScores());
 		}
 
-		if (cur < recs) GUI.enabled = true;
+		if (cur < recs && readyPage) GUI.enabled = true;
 		else GUI.enabled = false;
 
 		if (GUILayout.Button("Next", GUILayout.Width(90), GUILayout.Height(30)))

@@ -360,7 +360,7 @@ using Boo.Lang;
 								ld.lID = -1;
 								ld.lVersion = GameManager.levelversion;
 								ld.lName = l_name;
-								ld.lOwner = GameManager.uname;
+								ld.lOwner = l_owner;
 								ld.lSerial = PlayerPrefs.GetString("userid");
 								
 								ld.lUploaded = !l_public ? 0 : 1;

@@ -59,7 +59,7 @@ public class MenuLogic : MonoBehaviour
 	public void Update()
 	{
 		MenuLogic me = this;
-		if (selectedLevel != GameManager.levelToPlay)
+		if (selectedLevel != GameManager.levelToPlay && GameManager.levelToPlay > -1)
 		{
 			selectedLevel = GameManager.levelToPlay;
 			me.showLevel();
