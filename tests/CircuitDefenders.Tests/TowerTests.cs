@@ -54,6 +54,11 @@ public class TowerTests
 		Assert.Contains("Label \"$5\" (TOP_TEXT)", game.Show());
 		Assert.Contains("Label \"2/2\" (TOP_TEXT_SM)", game.Show());
 		Assert.Null(PlayTests.Logic.myNewItem);
+
+		PlayTests.Logic.money = 35;
+		game.Run("click TOWER_BUTTON_RIGHT", "click TOWER_BUTTON", "wait 0.02");
+		var selector = (ObjectSelector)GameObject.Find("_ObjectSelector").GetComponent("ObjectSelector");
+		Assert.Equal(12 / 5.9f, selector.newradius.localScale.x, 3);
 	}
 
 	[Fact]

@@ -69,7 +69,7 @@ public class ObjectSelector : MonoBehaviour
 		
 			if(GameLogic.guiHover!=string.Empty)	canClick=false;
 				
-			if(GameLogic.myNewItem && !newItemLogic)
+			if(GameLogic.myNewItem && (!newItemLogic || newItemLogic.transform!=GameLogic.myNewItem))
 			{
 				newItemLogic=(TowerLogic)GameLogic.myNewItem.GetComponent("TowerLogic");
 				if(newItemLogic._name!="Radar")newradius.localScale=new Vector3(newItemLogic._startradius/5.9f, newItemLogic._startradius/5.9f, newItemLogic._startradius/5.9f);
