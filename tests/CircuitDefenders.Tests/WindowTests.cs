@@ -25,6 +25,7 @@ public class WindowTests
 		foreach (var text in new[] { "Window \"Gun\"", "\"Value $20\"", "\"100 hp \"", "\"5 hp \"", "\"75.0 p/m \"", "\"10 units \"", "\"0 shots fired\"", "\"0 kills\"" })
 			Assert.Contains(text, window);
 		Assert.True(TowerTests.Shown("Gun Tower(Clone)/selection") && TowerTests.Shown("Gun Tower(Clone)/radius"));
+		Assert.True(Vector3.Distance(gun._myShootFrom.position + new Vector3(0, 5, 0), GameObject.FindWithTag("pov_camera").transform.position) < 0.01f);
 		game.Run("click icon_minus");
 		Assert.Contains("tower_property_min\t1", File.ReadAllText(game.Prefs));
 		game.Run("click icon_plus");

@@ -22,6 +22,7 @@ public class pov_camera : MonoBehaviour
 			if(GameLogic.mySelectedItem==transform.root && povCamera.parent!=transform)
 			{
 				povCamera.parent=transform; // snap in back
+				povCamera.localPosition=Vector3.zero;
 				Vector3 camPos=povCamera.localPosition;
 				camPos.y=povCamera.localPosition.y+5;
 				povCamera.localPosition=camPos;
