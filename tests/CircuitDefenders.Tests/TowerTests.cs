@@ -134,11 +134,14 @@ public class TowerTests
 		}
 		Assert.Equal(3, fighters.Length);
 		Assert.All(fighters, f => Assert.True(f.transform.position.y > 8));
-		for (int i = 0; i < 150 && PlayTests.Logic.enemiesDestroyed == 0; i++) game.Run("wait 0.1");
+		foreach (var f in fighters) ((FighterLogic)f.GetComponent("FighterLogic")).myFighterNum = 99;
+		string run = "";
+		for (int i = 0; i < 150 && PlayTests.Logic.enemiesDestroyed == 0; i++) run += game.Run("wait 0.1");
 		Assert.True(PlayTests.Logic.enemiesDestroyed > 0);
 		Assert.Equal(0, gun._kills + radar._kills);
-		game.Run("wait 13");
+		run += game.Run("wait 13");
 		Assert.All(fighters, f => Assert.False(f));
+		Assert.DoesNotContain("FighterLogic", run);
 	}
 
 	[Fact]

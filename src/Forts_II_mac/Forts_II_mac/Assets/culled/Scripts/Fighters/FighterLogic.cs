@@ -131,7 +131,7 @@ public class FighterLogic : MonoBehaviour
 			GameObject[] array = GameObject.FindGameObjectsWithTag("fighterLaunch");
 			if (array.Length > 0)
 			{
-				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(myFighterNum, checked(array.Length - 1)))].transform;
+				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range((myFighterNum < checked(array.Length - 1)) ? myFighterNum : 0, checked(array.Length - 1)))].transform;
 				if ((bool)myTarget)
 				{
 					goingHome = true;
