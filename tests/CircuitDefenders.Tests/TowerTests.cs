@@ -91,6 +91,11 @@ public class TowerTests
 		Assert.Equal(kills, logic.money);
 		Assert.Equal(1, logic.myRank);
 		Assert.Contains("\"Strike Trooper\"", game.Show());
+
+		GameManager.fps_threshold = 100;
+		var missile = (Transform)Object.Instantiate(towers[2]._myProjectile, new Vector3(-30, 0.8f, 25), Quaternion.Euler(0, 90, 0));
+		game.Run("wait 4");
+		Assert.False(missile);
 	}
 
 	[Fact]

@@ -81,7 +81,10 @@ public class MissileLogic : MonoBehaviour
 			else
 			{
 				if(GameManager.opt_visualfx && GameManager.instance.fps < GameManager.fps_threshold)
+				{
+					Destroy( gameObject );
 					return;
+				}
 				
 				Instantiate( myExplosion, transform.position, Quaternion.identity );
 				myExhaust.emit = false;
