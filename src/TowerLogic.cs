@@ -208,7 +208,7 @@ public class TowerLogic : MonoBehaviour {
 						
 					}
 					
-					mzLight.enabled = false;
+					if (mzLight) mzLight.enabled = false;
 					
 				}
 			

@@ -72,17 +72,20 @@ public class TowerTests
 		logic.money = 0;
 		logic.enemiesDestroyed = 99;
 		logic.enemyArmourMultiplier = 10;
+		towers[5].mzLight = null;
 		game.Run("click NEXT_WAVE");
 		float start = logic.gameTime;
 		var seen = new HashSet<string>();
+		string run = "";
 		for (int i = 0; i < 300 && logic.enemiesDestroyed < 102; i++)
 		{
-			game.Run("wait 0.1");
+			run += game.Run("wait 0.1");
 			foreach (var go in Engine.LiveObjects()) seen.Add(go.name);
 		}
 		foreach (var shot in new[] { "Gun's bullet", "Cannon's shell", "Missile's missile", "Laser's laser", "Flame's flame", "Lightning's lightning", "money(Clone)" })
 			Assert.Contains(shot, seen);
 		Assert.All(towers, t => Assert.True(t._shots > 0, t._name));
+		Assert.DoesNotContain("TowerLogic.FixedUpdate", run);
 		Assert.True(towers[0]._shots <= (logic.gameTime - start) / towers[0]._rate + 1);
 		int kills = logic.enemiesDestroyed - 99;
 		Assert.True(kills >= 1);
