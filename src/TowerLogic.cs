@@ -468,7 +468,7 @@ public class TowerLogic : MonoBehaviour {
 		GameObject[] myLaunches = GameObject.FindGameObjectsWithTag("fighterLaunch");
 		if (myLaunches.Length > 0) {
 			if (GameManager.instance.can_sfx()) this.audio.Play();
-			Vector3 myGameSpawn = myLaunches[UnityEngine.Random.Range(0, myLaunches.Length-1)].transform.position;
+			Vector3 myGameSpawn = myLaunches[UnityEngine.Random.Range(0, myLaunches.Length)].transform.position;
 			Vector3 relativePos = new Vector3(0,myGameSpawn.y,0) - myGameSpawn;
 			Quaternion flyDir = Quaternion.LookRotation(relativePos);
 			for (int i = 0; i < 3; i++) {

@@ -14,7 +14,7 @@ public class Counter : MonoBehaviour
   		transform.position=pos;
   		transform.LookAt(board, Vector3.up);
   		Quaternion rot=transform.localRotation;
-  		rot.x=90;
+  		rot=Quaternion.Euler(90f,0f,0f);
   		transform.localRotation=rot;
   		rot=transform.localRotation;
   		rot.y=0f;

@@ -26,7 +26,7 @@ public class EnemySpawnLogic : MonoBehaviour {
 		nextEnemyTime = GameLogic.nextEnemyTime;
 		mySpawnNumber = GameLogic.numEnemySpawners;
 		// this is just to make them spawn in the right facing direction
-		if(GameLogic.wayPoints.Count >2) {
+		if(GameLogic.wayPoints.Count >1) {
 			Vector3 p1 = (Vector3)GameLogic.wayPoints[0];
 			Vector3 p2 = (Vector3)GameLogic.wayPoints[1];
 			lookdir = Quaternion.LookRotation(p2-p1);

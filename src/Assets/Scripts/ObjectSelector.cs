@@ -282,8 +282,8 @@ public class ObjectSelector : MonoBehaviour
 			    var groundHit=hit.transform.name.IndexOf("Ground");
 			    if(groundHit>-1)
 			    {
-				    Instantiate(GameLogic.myNewItem, hit.point, Quaternion.identity);
-				   	itemLogic=(TowerLogic)GameLogic.myNewItem.GetComponent("TowerLogic");
+				    Transform newItem=(Transform)Instantiate(GameLogic.myNewItem, hit.point, Quaternion.identity);
+				   	itemLogic=(TowerLogic)newItem.GetComponent("TowerLogic");
 					GameLogic.money=GameLogic.money-itemLogic._cost;
 					GameLogic.spent=GameLogic.spent+itemLogic._cost;
 					GameLogic.numTowers=GameLogic.numTowers+1;

@@ -387,14 +387,14 @@ public class GameLogic : MonoBehaviour {
 	     	// game speed
 	     	if (Input.GetButtonDown("Game Speed Down") == true) {
 		     	if (gameTimeMultiplyer > 1) gameTimeMultiplyer -= 1;
-		     	Time.timeScale = gameTimeMultiplyer;
+		     	if (!gamePause) Time.timeScale = gameTimeMultiplyer;
 	     	}
 	     	if (Input.GetButtonDown("Game Speed Up") == true) {
 				if (gameTimeMultiplyer < 6) gameTimeMultiplyer += 1;
 				if (GameManager.Demo) {
 					if (gameTimeMultiplyer > 2) gameTimeMultiplyer = 2;
 				}
-				Time.timeScale = gameTimeMultiplyer;
+				if (!gamePause) Time.timeScale = gameTimeMultiplyer;
 	     	}
 	
 			if (Input.GetButtonDown("Tower ReTarget") == true) {					// pressed the rt-target button

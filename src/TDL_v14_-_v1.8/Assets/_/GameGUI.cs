@@ -74,7 +74,7 @@ public class GameGUI : MonoBehaviour
     private float towerPropFaderCam = 1.0f;
     private float towerPropMover = 0.0f;
     private float towerPropY = 0.0f;
-    private float deltaT = Time.deltaTime * 5;
+    private float deltaT { get { return Time.deltaTime * 5; } }
     private Texture2D tImage;
 
     public void Awake()
@@ -111,7 +111,7 @@ public class GameGUI : MonoBehaviour
     {
         for (; GameManager.firstPlay;)
         {
-            while (this.firstPlayFader < 1.0f)
+            while ((this.firstPlayFader < 1.0f) && GameManager.firstPlay)
             {
                 yield return null;
             }
@@ -148,6 +148,7 @@ public class GameGUI : MonoBehaviour
                     ParticleEmitter trailEmitter = (ParticleEmitter) m.trail.GetComponent(typeof(ParticleEmitter));
                     trailEmitter.emit = false;
                     this.GameLogic.monies.RemoveAt(i);
+                    i = (i - 1);
                 }
             }
             if (this.GameLogic.gameStarted && (this.guiFader < 1.0f))

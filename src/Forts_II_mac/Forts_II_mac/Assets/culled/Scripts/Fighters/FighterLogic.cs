@@ -113,11 +113,11 @@ public class FighterLogic : MonoBehaviour
 		{
 			if (myFighterNum < checked(Extensions.get_length(array) - 1))
 			{
-				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(myFighterNum, checked(Extensions.get_length(array) - 1)))].transform;
+				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(myFighterNum, Extensions.get_length(array)))].transform;
 			}
 			else
 			{
-				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, checked(Extensions.get_length(array) - 1)))].transform;
+				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, Extensions.get_length(array)))].transform;
 			}
 			canShoot = true;
 			haveHadTarget = true;
@@ -131,7 +131,7 @@ public class FighterLogic : MonoBehaviour
 			GameObject[] array = GameObject.FindGameObjectsWithTag("fighterLaunch");
 			if (array.Length > 0)
 			{
-				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range((myFighterNum < checked(array.Length - 1)) ? myFighterNum : 0, checked(array.Length - 1)))].transform;
+				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range((myFighterNum < checked(array.Length - 1)) ? myFighterNum : 0, array.Length))].transform;
 				if ((bool)myTarget)
 				{
 					goingHome = true;
