@@ -54,6 +54,11 @@ public class TowerTests
 		Assert.Contains("Label \"$5\" (TOP_TEXT)", game.Show());
 		Assert.Contains("Label \"2/2\" (TOP_TEXT_SM)", game.Show());
 		Assert.Null(PlayTests.Logic.myNewItem);
+
+		PlayTests.Logic.money = 35;
+		game.Run("click TOWER_BUTTON_RIGHT", "click TOWER_BUTTON", "wait 0.02");
+		var selector = (ObjectSelector)GameObject.Find("_ObjectSelector").GetComponent("ObjectSelector");
+		Assert.Equal(12 / 5.9f, selector.newradius.localScale.x, 3);
 	}
 
 	[Fact]
@@ -67,17 +72,20 @@ public class TowerTests
 		logic.money = 0;
 		logic.enemiesDestroyed = 99;
 		logic.enemyArmourMultiplier = 10;
+		towers[5].mzLight = null;
 		game.Run("click NEXT_WAVE");
 		float start = logic.gameTime;
 		var seen = new HashSet<string>();
+		string run = "";
 		for (int i = 0; i < 300 && logic.enemiesDestroyed < 102; i++)
 		{
-			game.Run("wait 0.1");
+			run += game.Run("wait 0.1");
 			foreach (var go in Engine.LiveObjects()) seen.Add(go.name);
 		}
 		foreach (var shot in new[] { "Gun's bullet", "Cannon's shell", "Missile's missile", "Laser's laser", "Flame's flame", "Lightning's lightning", "money(Clone)" })
 			Assert.Contains(shot, seen);
 		Assert.All(towers, t => Assert.True(t._shots > 0, t._name));
+		Assert.DoesNotContain("TowerLogic.FixedUpdate", run);
 		Assert.True(towers[0]._shots <= (logic.gameTime - start) / towers[0]._rate + 1);
 		int kills = logic.enemiesDestroyed - 99;
 		Assert.True(kills >= 1);
@@ -86,6 +94,11 @@ public class TowerTests
 		Assert.Equal(kills, logic.money);
 		Assert.Equal(1, logic.myRank);
 		Assert.Contains("\"Strike Trooper\"", game.Show());
+
+		GameManager.fps_threshold = 100;
+		var missile = (Transform)Object.Instantiate(towers[2]._myProjectile, new Vector3(-30, 0.8f, 25), Quaternion.Euler(0, 90, 0));
+		game.Run("wait 4");
+		Assert.False(missile);
 	}
 
 	[Fact]
@@ -129,11 +142,14 @@ public class TowerTests
 		}
 		Assert.Equal(3, fighters.Length);
 		Assert.All(fighters, f => Assert.True(f.transform.position.y > 8));
-		for (int i = 0; i < 150 && PlayTests.Logic.enemiesDestroyed == 0; i++) game.Run("wait 0.1");
+		foreach (var f in fighters) ((FighterLogic)f.GetComponent("FighterLogic")).myFighterNum = 99;
+		string run = "";
+		for (int i = 0; i < 150 && PlayTests.Logic.enemiesDestroyed == 0; i++) run += game.Run("wait 0.1");
 		Assert.True(PlayTests.Logic.enemiesDestroyed > 0);
 		Assert.Equal(0, gun._kills + radar._kills);
-		game.Run("wait 13");
+		run += game.Run("wait 13");
 		Assert.All(fighters, f => Assert.False(f));
+		Assert.DoesNotContain("FighterLogic", run);
 	}
 
 	[Fact]
