@@ -146,7 +146,6 @@ namespace UnityEngine
 					Time.deltaTime = Time.fixedDeltaTime;
 					foreach (var b in Behaviours()) if (b.enabled && b.started) Send(b, "FixedUpdate");
 					Physics.Step(Time.fixedDeltaTime);
-					DestroyQueued();
 				}
 				Time.deltaTime = delta;
 			}
@@ -172,7 +171,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Objects destroyed go at the end of each fixed step and of the frame, as Unity's delayed destroy does.</summary>
+		/// <summary>Objects destroyed go at the end of the frame, as Unity's delayed destroy does.</summary>
 		static void DestroyQueued()
 		{
 			foreach (var d in delayedDestroys.Where(d => d.Value <= time).ToList()) { delayedDestroys.Remove(d); Object.Destroy(d.Key); }

@@ -48,6 +48,7 @@ public class EnemySpawnLogic : MonoBehaviour {
 			} else {
 				GameLogic.numEnemySpawners--;
 				Destroy(gameObject);
+				enabled = false;
 			}
 		} else {
 			if(!GameManager.wanttoquit)  Destroy(gameObject);

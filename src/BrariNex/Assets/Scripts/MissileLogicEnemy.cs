@@ -65,6 +65,7 @@ public class MissileLogicEnemy : MonoBehaviour
 					Instantiate(myExplosion, transform.position, Quaternion.identity);
 				myExhaust.emit = false;
 				StartCoroutine(waitForParticles());
+				enabled = false;
 			}
 	}
 	
