@@ -2,9 +2,7 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -147,15 +145,7 @@ public class GalleryTests
 	public void ALevelCountThatIsNoNumberLoadsNoLevels()
 	{
 		var game = Full();
-		var free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		var blank = new HttpListener();
-		blank.Prefixes.Add(url + "/");
-		blank.Start();
-		blank.BeginGetContext(r => blank.EndGetContext(r).Response.Close(), null);
-		Environment.SetEnvironmentVariable("GAME_SERVER", url);
+		var blank = Server.Blank();
 		try
 		{
 			GameManager.instance.StartCoroutine(GameManager.instance.loadUserLevels("yes"));

@@ -85,4 +85,19 @@ public sealed class Server : IDisposable
 		Environment.SetEnvironmentVariable("GAME_SERVER", null);
 		server.Stop();
 	}
+
+	/// <summary>A server on this machine that answers the next request with an empty page; GAME_SERVER points at it.</summary>
+	public static HttpListener Blank()
+	{
+		var free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		var blank = new HttpListener();
+		blank.Prefixes.Add(url + "/");
+		blank.Start();
+		blank.BeginGetContext(r => blank.EndGetContext(r).Response.Close(), null);
+		Environment.SetEnvironmentVariable("GAME_SERVER", url);
+		return blank;
+	}
 }

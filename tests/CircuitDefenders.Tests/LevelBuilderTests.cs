@@ -143,6 +143,10 @@ public class LevelBuilderTests
 			game.Run("click Continue");
 			Assert.Contains("\"Exit\"", game.Show());
 			Assert.Equal(-1, ((LevelDetails)GameManager.s3Levels[2]).lID);
+
+			using var blank = Server.Blank();
+			Assert.Contains("\"Problem Uploading Level Data\"", game.Run("click Save", "wait 0.1", "show"));
+			Assert.Equal(-1, ((LevelDetails)GameManager.s3Levels[2]).lID);
 		}
 		finally { Environment.SetEnvironmentVariable("GAME_SERVER", null); }
 	}

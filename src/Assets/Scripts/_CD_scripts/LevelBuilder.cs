@@ -388,7 +388,8 @@ public class LevelBuilderLogic : MonoBehaviour
 			yield return www;
 				
 				// if all good
-				if (www.error != null)
+				int newID;
+				if (www.error != null || !int.TryParse(www.data, out newID))
 				{
 					print (www.error);
 					saveError = "Problem Uploading Level Data";
@@ -399,7 +400,7 @@ public class LevelBuilderLogic : MonoBehaviour
 					numSaveStatus = 10;
 					
 					// update the database id for this level
-					level_details.lID = int.Parse(www.data);
+					level_details.lID = newID;
 					GameManager.s3Levels[levelNum] = level_details;
 					StartCoroutine(UploadPNG(bytes, www.data.ToString()));
 				}
