@@ -89,6 +89,7 @@ public class MissileLogic : MonoBehaviour
 				Instantiate( myExplosion, transform.position, Quaternion.identity );
 				myExhaust.emit = false;
 				StartCoroutine( currentScript.waitForParticles() ); //Espera a las particulas
+				enabled = false;
 			}
 		}
 	}
