@@ -73,6 +73,7 @@ public class GameManager: MonoBehaviour{
 	private string gfxVendor = SystemInfo.graphicsDeviceVendor.ToLower();
 	public string fps_string="";
 	public float fps=0;
+	private float fpsLastTime=0;
 
 	// download stats
 	public static string temp_downloads="";
@@ -198,7 +199,8 @@ public class GameManager: MonoBehaviour{
 	}
 	
 	public void Update(){
-		fps = Time.frameCount/Time.realtimeSinceStartup;
+		fps = 1/(Time.realtimeSinceStartup-fpsLastTime);
+		fpsLastTime = Time.realtimeSinceStartup;
 		fps_string = Mathf.Round(fps)+" fps";
 	}
 
