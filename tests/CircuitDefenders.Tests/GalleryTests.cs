@@ -1,4 +1,4 @@
-// Issue 10: user levels online: the gallery, downloading, removing, sharing, one's levels at launch, the all-levels gallery.
+// User levels online: the gallery, downloading, removing, sharing, one's levels at launch, the all-levels gallery.
 using System;
 using System.Collections;
 using System.Linq;

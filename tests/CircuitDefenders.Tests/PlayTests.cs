@@ -1,4 +1,4 @@
-// Issue "Play a level": the demo's level 0 on easy, from the start through the title into _Sandbox.
+// Playing a level: the demo's level 0 on easy, from the start through the title into _Sandbox.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 11: the full version's start, registration, the customer check and the web player start, on a licence server that refuses.
+// The full version's start, registration, the customer check and the web player start, on a licence server that refuses.
 using System;
 using System.IO;
 using System.Linq;

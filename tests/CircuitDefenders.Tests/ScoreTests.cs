@@ -1,4 +1,4 @@
-// Issue "Game over and save the score": saving behind the demo check, refusals, and the demo's box.
+// Game over and saving the score: behind the demo check, refusals, and the demo's box.
 using System;
 using System.Linq;
 using UnityEngine;

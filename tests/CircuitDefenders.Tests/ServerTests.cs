@@ -1,4 +1,4 @@
-// Issue 4: the server stand-in, WWW through GAME_SERVER, the version check and the high score table.
+// The server stand-in, WWW through GAME_SERVER, the version check and the high score table.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue "Towers": buying and placing towers, every kind fighting, support towers, enemies firing back.
+// Towers: buying and placing them, every kind fighting, support towers, enemies firing back.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue "Tower and enemy windows": selecting, inspecting, upgrading, healing, destroying and retargeting.
+// Tower and enemy windows: selecting, inspecting, upgrading, healing, destroying and retargeting.
 using System.IO;
 using System.Linq;
 using UnityEngine;
