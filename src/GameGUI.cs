@@ -331,7 +331,7 @@ public class GameGUI : MonoBehaviour
             GUILayout.Space(5);
             GUILayout.Label("You have been promoted to", "TOWER_CENTER_W", GUILayout.Width(300));
             GUILayout.Space(10);
-            GUILayout.Label(this.GameLogic.rankNames[RuntimeServices.NormalizeArrayIndex(this.GameLogic.rankNames, this.GameLogic.myRank)].ToString(), "TOWER_CENTER", GUILayout.Width(300));
+            GUILayout.Label(this.GameLogic.rankNames[RuntimeServices.NormalizeArrayIndex(this.GameLogic.rankNames, this.GameLogic.myRank)], "TOWER_CENTER", GUILayout.Width(300));
             GUILayout.Space(10);
             GUILayout.BeginHorizontal(new GUILayoutOption[0]);
             GUILayout.FlexibleSpace();
@@ -390,7 +390,7 @@ public class GameGUI : MonoBehaviour
                 GUILayout.Space(5);
                 GUILayout.BeginHorizontal(new GUILayoutOption[0]);
                 GUILayout.Label("Rank: ", "TOP_TEXT", GUILayout.Width(60));
-                GUILayout.Label(this.GameLogic.rankNames[RuntimeServices.NormalizeArrayIndex(this.GameLogic.rankNames, this.GameLogic.myRank)].ToString(), "TOP_TEXT_W");
+                GUILayout.Label(this.GameLogic.rankNames[RuntimeServices.NormalizeArrayIndex(this.GameLogic.rankNames, this.GameLogic.myRank)], "TOP_TEXT_W");
                 GUILayout.EndHorizontal();
                 GUILayout.Space(5);
                 GUILayout.BeginHorizontal(new GUILayoutOption[0]);
@@ -593,7 +593,7 @@ public class GameGUI : MonoBehaviour
                     GUI.Label(new Rect(150, 0, 100, 26), "$" + this.GameLogic.money.ToString(), "TOP_TEXT");
                     GUI.Label(new Rect(126, 50, 40, 26), Time.timeScale.ToString("f1"), "TOP_TEXT_SM");
                     GUI.Label(new Rect(180, 50, 80, 26), (this.gt_mins.ToString().PadLeft(3, '0') + ":") + this.gt_secs.ToString().PadLeft(2, '0'), "TOP_TEXT");
-                    GUI.Label(new Rect(74, 25, 100, 26), this.GameLogic.rankNames[RuntimeServices.NormalizeArrayIndex(this.GameLogic.rankNames, this.GameLogic.myRank)].ToString(), "TOP_TEXT_SM");
+                    GUI.Label(new Rect(74, 25, 100, 26), this.GameLogic.rankNames[RuntimeServices.NormalizeArrayIndex(this.GameLogic.rankNames, this.GameLogic.myRank)], "TOP_TEXT_SM");
                     GUI.Label(new Rect(242, 0, 30, 26), this.GameLogic.numTowers.ToString() + "/" + this.GameLogic.numTowersAll.ToString(), "TOP_TEXT_SM");
                     GUI.Label(new Rect(289, 0, 30, 26), this.GameLogic.enemiesDestroyed.ToString(), "TOP_TEXT_SM");
                     GUI.DrawTexture(new Rect(5, 5, 68, 68), this.wave_graphic[RuntimeServices.NormalizeArrayIndex(this.wave_graphic, this.gt_graphicnum)]);
@@ -694,12 +694,12 @@ public class GameGUI : MonoBehaviour
                     GUI.depth = 2;
                     if (this.GameLogic.mySelectedItem && this.eLogic)
                     {
-                        this.propertyWindowRectEnemy = GUI.Window(0, this.propertyWindowRectEnemy, new GUI.WindowFunction(this.enemyWindow), new GUIContent(string.Empty + this.eLogic._name.ToString(), "Dont Click!"));
+                        this.propertyWindowRectEnemy = GUI.Window(0, this.propertyWindowRectEnemy, new GUI.WindowFunction(this.enemyWindow), new GUIContent(string.Empty + this.eLogic._name, "Dont Click!"));
                     }
                     else if (this.GameLogic.mySelectedItem && this.tLogic)
                     {
                         this.propertyWindowRectTower.height = this.towerPropMover;
-                        this.propertyWindowRectTower = GUI.Window(1, this.propertyWindowRectTower, new GUI.WindowFunction(this.towerWindow), new GUIContent(string.Empty + this.tLogic._name.ToString(), "Dont Click!"));
+                        this.propertyWindowRectTower = GUI.Window(1, this.propertyWindowRectTower, new GUI.WindowFunction(this.towerWindow), new GUIContent(string.Empty + this.tLogic._name, "Dont Click!"));
                         GUI.FocusWindow(1);
                     }
                 }
