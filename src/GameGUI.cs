@@ -109,7 +109,7 @@ public class GameGUI : MonoBehaviour
 
     public System.Collections.IEnumerator doFirstPlayFlasher()
     {
-        for (; GameManager.firstPlay;)
+        while (GameManager.firstPlay)
         {
             while ((this.firstPlayFader < 1.0f) && GameManager.firstPlay)
             {
@@ -552,8 +552,7 @@ public class GameGUI : MonoBehaviour
                             PlayerPrefs.SetInt("opt_sound", GameManager.opt_sound);
                             GameManager.instance.setSound();
                         }
-                        int soundOption = GameManager.opt_sound;
-                        switch (soundOption)
+                        switch (GameManager.opt_sound)
                         {
                             case 0:
                                 GUI.Label(new Rect(21, 25, 112, 20), "Sound Off", "labelC");
