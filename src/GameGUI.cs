@@ -67,7 +67,7 @@ public class GameGUI : MonoBehaviour
     public float sel_fader = 1.0f;
     private float sel_x = 5;
     private float sel_y = (Screen.height - 100);
-    private bool show = false;
+    private bool dontShowRank = false;
     private Transform povCamera;
     public RenderTexture povTexture;
     private float towerPropFader = 1.0f;
@@ -339,7 +339,7 @@ public class GameGUI : MonoBehaviour
             {
                 this.GameLogic.gameStage = false;
                 Time.timeScale = this.GameLogic.gameTimeMultiplyer;
-                if (this.show)
+                if (this.dontShowRank)
                 {
                     GameManager.opt_skiprank = false;
                     PlayerPrefs.SetInt("opt_firstPlay", !GameManager.opt_firstPlay ? 0 : 1);
@@ -349,7 +349,7 @@ public class GameGUI : MonoBehaviour
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal(new GUILayoutOption[0]);
             GUILayout.FlexibleSpace();
-            this.show = GUILayout.Toggle(this.show, "Dont show in this game", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(140) });
+            this.dontShowRank = GUILayout.Toggle(this.dontShowRank, "Dont show in this game", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(140) });
             GUILayout.FlexibleSpace();
             GUILayout.EndHorizontal();
             GUILayout.FlexibleSpace();
