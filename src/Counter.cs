@@ -13,8 +13,7 @@ public class Counter : MonoBehaviour
   		pos.z=1;
   		transform.position=pos;
   		transform.LookAt(board, Vector3.up);
-  		Quaternion rot=transform.localRotation;
-  		rot=Quaternion.Euler(90f,0f,0f);
+  		Quaternion rot=Quaternion.Euler(90f,0f,0f);
   		transform.localRotation=rot;
   		rot=transform.localRotation;
   		rot.y=0f;
