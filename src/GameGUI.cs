@@ -57,8 +57,8 @@ public class GameGUI : MonoBehaviour
     private float firstPlayFlasher = 0.0f;
     private int slaughterClicker = 0;
     private string slaughterMessage = string.Empty;
-    private Rect propertyWindowRectEnemy = new Rect((Screen.width - 225), 10, 215, 245);
-    private Rect propertyWindowRectTower = new Rect((Screen.width - 225), 10, 215, 400);
+    private Rect propertyWindowRectEnemy = new Rect(Screen.width - 225, 10, 215, 245);
+    private Rect propertyWindowRectTower = new Rect(Screen.width - 225, 10, 215, 400);
     public int posY = 140;
     private bool showGUI = true;
     private float mini_options_fader = 0.0f;
@@ -323,8 +323,8 @@ public class GameGUI : MonoBehaviour
         GUI.skin = this.mySkin;
         if (this.GameLogic.gameStage)
         {
-            GUI.Box(new Rect(((Screen.width / 2) - 170), ((Screen.height / 2) - 90), 340, 180), string.Empty, "D_BOXFRAME_WHITE");
-            GUILayout.BeginArea(new Rect(((Screen.width / 2) - 170), ((Screen.height / 2) - 90), 340, 180), "Congratulations!", "D_BOXFRAME_WHITE");
+            GUI.Box(new Rect((Screen.width / 2) - 170, (Screen.height / 2) - 90, 340, 180), string.Empty, "D_BOXFRAME_WHITE");
+            GUILayout.BeginArea(new Rect((Screen.width / 2) - 170, (Screen.height / 2) - 90, 340, 180), "Congratulations!", "D_BOXFRAME_WHITE");
             GUILayout.Space(25);
             GUILayout.FlexibleSpace();
             GUILayout.Label(("You Have killed " + this.GameLogic.enemiesDestroyed) + " enemies !!", "TOWER_CENTER_W", GUILayout.Width(330));
@@ -360,9 +360,9 @@ public class GameGUI : MonoBehaviour
             if (!this.GameLogic.gameOver)
             {
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
-                GUI.DrawTexture(new Rect(((Screen.width / 2) - 100), ((Screen.height / 2) - 20), 200, 40), this.black_background);
+                GUI.DrawTexture(new Rect((Screen.width / 2) - 100, (Screen.height / 2) - 20, 200, 40), this.black_background);
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1.0f);
-                GUI.Label(new Rect(((Screen.width / 2) - 100), ((Screen.height / 2) - 10), 200, 20), this.GameLogic.countdown, "TOWER_CENTER_W");
+                GUI.Label(new Rect((Screen.width / 2) - 100, (Screen.height / 2) - 10, 200, 20), this.GameLogic.countdown, "TOWER_CENTER_W");
             }
         }
         else if (this.GameLogic.gameScore > 0)
@@ -372,13 +372,13 @@ public class GameGUI : MonoBehaviour
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1.0f);
             if (GameManager.wanttoquit)
             {
-                GUI.Box(new Rect(((Screen.width / 2) - 150), ((Screen.height / 2) - 100), 300, 250), new GUIContent("W A N T  T O  Q U I T ?", "Dont Click!"), "D_BOXFRAME_WHITE");
+                GUI.Box(new Rect((Screen.width / 2) - 150, (Screen.height / 2) - 100, 300, 250), new GUIContent("W A N T  T O  Q U I T ?", "Dont Click!"), "D_BOXFRAME_WHITE");
             }
             else
             {
-                GUI.Box(new Rect(((Screen.width / 2) - 150), ((Screen.height / 2) - 100), 300, 250), new GUIContent("G A M E  O V E R !", "Dont Click!"), "D_BOXFRAME_WHITE");
+                GUI.Box(new Rect((Screen.width / 2) - 150, (Screen.height / 2) - 100, 300, 250), new GUIContent("G A M E  O V E R !", "Dont Click!"), "D_BOXFRAME_WHITE");
             }
-            GUILayout.BeginArea(new Rect(((Screen.width / 2) - 140), ((Screen.height / 2) - 90), 280, 230));
+            GUILayout.BeginArea(new Rect((Screen.width / 2) - 140, (Screen.height / 2) - 90, 280, 230));
             if (this.GameLogic.gameScore == 1)
             {
                 GUILayout.BeginVertical(new GUILayoutOption[0]);
@@ -708,7 +708,7 @@ public class GameGUI : MonoBehaviour
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
                 GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), this.black_background);
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1.0f);
-                GUILayout.BeginArea(new Rect(((Screen.width / 2) - 165), ((Screen.height / 2) - 210), 330, 420), "Keyboard Controls", "D_BOXFRAME_WHITE");
+                GUILayout.BeginArea(new Rect((Screen.width / 2) - 165, (Screen.height / 2) - 210, 330, 420), "Keyboard Controls", "D_BOXFRAME_WHITE");
                 GUILayout.Space(30);
                 GUILayout.BeginVertical(new GUILayoutOption[0]);
                 GUILayout.BeginHorizontal(new GUILayoutOption[0]);
