@@ -71,7 +71,7 @@ public class GameLogic : MonoBehaviour {
 
      public float nextWaveTime = 5f;
      public float nextWaveCounter = 0f;
-     public int waveNum = 000;
+     public int waveNum = 0;
      public bool waveStarted = false;
      public bool retargeting = false;
 
