@@ -214,8 +214,7 @@ public class GameLogic : MonoBehaviour {
 				
 				// road curve circle...
 				Transform road = (Transform)Instantiate(Gravel_Road_Circle, (Vector3)wayPoints[i], Quaternion.identity);
-				float rshow = 0.02f; 
-				Vector3 tempMERot = road.transform.position; tempMERot.y = rshow; road.transform.position = tempMERot;
+				Vector3 tempMERot = road.transform.position; tempMERot.y = 0.02f; road.transform.position = tempMERot;
 				road.parent = roadElementParent;
 				
 				// road straight...
@@ -232,35 +231,31 @@ public class GameLogic : MonoBehaviour {
 			// Add the CPU !
 			Transform CPU = (Transform)Instantiate(cpu, (Vector3)wayPoints[wayPoints.Count-1], Quaternion.identity);
 			CPU.transform.LookAt((Vector3)wayPoints[wayPoints.Count-2]);
-			int tempCPUint = 0; Vector3 tempCPURot = CPU.transform.localEulerAngles; tempCPURot.x = tempCPUint; CPU.transform.localEulerAngles = tempCPURot;
+			Vector3 tempCPURot = CPU.transform.localEulerAngles; tempCPURot.x = 0; CPU.transform.localEulerAngles = tempCPURot;
 			CPU.parent = mapElementParent;
 			
 			// Add the BlueTooth !
 			Transform BLUETOOTH = (Transform)Instantiate(bluetooth, (Vector3)wayPoints[0], Quaternion.identity);
 			BLUETOOTH.transform.LookAt((Vector3)wayPoints[1]);
-			int tempBTint = 0; Vector3 tempBTRot = BLUETOOTH.transform.localEulerAngles; tempBTRot.x = tempBTint; BLUETOOTH.transform.localEulerAngles = tempBTRot;
+			Vector3 tempBTRot = BLUETOOTH.transform.localEulerAngles; tempBTRot.x = 0; BLUETOOTH.transform.localEulerAngles = tempBTRot;
 			BLUETOOTH.parent = mapElementParent;
 			
 			
 			boundsMaker newBoundsMaker = (boundsMaker)roadElementParent.GetComponent("boundsMaker");
 			newBoundsMaker.makeBounds();
 
-			float tempZ = roadElementParent.position.z - GameManager.camCenter.z; 
-			Vector3 tempV3 = roadElementParent.position; tempV3.z = tempZ; 
+			Vector3 tempV3 = roadElementParent.position; tempV3.z = roadElementParent.position.z - GameManager.camCenter.z; 
 			roadElementParent.position = tempV3;
 
-			float tempX = roadElementParent.position.x - GameManager.camCenter.x; 
-			tempV3 = roadElementParent.position; tempV3.x = tempX; 
+			tempV3 = roadElementParent.position; tempV3.x = roadElementParent.position.x - GameManager.camCenter.x; 
 			roadElementParent.position = tempV3;
 				
 				
 			// move map elements as well...
-			tempZ = mapElementParent.position.z - GameManager.camCenter.z; 
-			tempV3 = mapElementParent.position; tempV3.z = tempZ; 
+			tempV3 = mapElementParent.position; tempV3.z = mapElementParent.position.z - GameManager.camCenter.z; 
 			mapElementParent.position = tempV3;
 			
-			tempX = mapElementParent.position.x - GameManager.camCenter.x; 
-			tempV3 = mapElementParent.position; tempV3.x = tempX; 
+			tempV3 = mapElementParent.position; tempV3.x = mapElementParent.position.x - GameManager.camCenter.x; 
 			mapElementParent.position = tempV3;
 
 			// scroll all the waypoints .....
