@@ -214,14 +214,14 @@ public class GameLogic : MonoBehaviour {
 				
 				// road curve circle...
 				Transform road = (Transform)Instantiate(Gravel_Road_Circle, (Vector3)wayPoints[i], Quaternion.identity);
-				Vector3 tempMERot = road.transform.position; tempMERot.y = 0.02f; road.transform.position = tempMERot;
+				Vector3 tempRoad = road.transform.position; tempRoad.y = 0.02f; road.transform.position = tempRoad;
 				road.parent = roadElementParent;
 				
 				// road straight...
 				float length = Vector3.Distance((Vector3)wayPoints[i], (Vector3)wayPoints[i+1])/10;
 				road = (Transform)Instantiate(Gravel_Road_Straight, (Vector3)wayPoints[i], Quaternion.identity);
-				tempMERot = road.transform.position; tempMERot.y = roadHeight; road.transform.position = tempMERot;
-				tempMERot = road.transform.localScale; tempMERot.z = length*0.314f; road.transform.localScale = tempMERot;
+				tempRoad = road.transform.position; tempRoad.y = roadHeight; road.transform.position = tempRoad;
+				tempRoad = road.transform.localScale; tempRoad.z = length*0.314f; road.transform.localScale = tempRoad;
 				Vector3 target = (Vector3)wayPoints[i+1]; target.y = 0.01f;
 				road.transform.LookAt(target);
 				roadHeight += 0.0005f;
