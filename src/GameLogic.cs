@@ -501,7 +501,7 @@ public class GameLogic : MonoBehaviour {
 			form.AddField("wavenum", waveNum.ToString());
 			
 			form.AddField("name", GameManager.uname);
-			form.AddField("rank", rankNames[(int)myRank].ToString());
+			form.AddField("rank", rankNames[myRank]);
 			form.AddField("towers", numTowers.ToString());
 			form.AddField("enemies", enemiesDestroyed.ToString());
 			form.AddField("bank", money.ToString());
@@ -519,7 +519,7 @@ public class GameLogic : MonoBehaviour {
 				gameScore = 2;
 			} else {
 				// show the highscores
-				if (download.data.ToString() == "ok") {
+				if (download.data == "ok") {
 					Time.timeScale = 1f;
 					gameScore = 3;
 					
