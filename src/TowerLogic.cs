@@ -129,13 +129,11 @@ public class TowerLogic : MonoBehaviour {
 				this.GameLogic.numTowers--;
 				
 				Transform myExplosion = (Transform)(Instantiate( myScorch, this.transform.position, Quaternion.identity ));
-				float myY = 0.02f;
 				Vector3 tempP = myExplosion.position;
-				tempP.y = myY;
+				tempP.y = 0.02f;
 				myExplosion.position = tempP;
-				float myScorchY = UnityEngine.Random.Range(0,359);
 				Vector3 tempS = myExplosion.transform.localEulerAngles;
-				tempS.y = myScorchY;
+				tempS.y = UnityEngine.Random.Range(0,359);
 				myExplosion.transform.localEulerAngles = tempS;
 				myExplosion.parent = myScorchParent;
 				Instantiate( myBigExplosion, this.transform.position, Quaternion.identity );
