@@ -128,14 +128,14 @@ public class TowerLogic : MonoBehaviour {
 				
 				this.GameLogic.numTowers--;
 				
-				Transform myExplosion = (Transform)(Instantiate( myScorch, this.transform.position, Quaternion.identity ));
-				Vector3 tempP = myExplosion.position;
+				Transform scorchMark = (Transform)(Instantiate( myScorch, this.transform.position, Quaternion.identity ));
+				Vector3 tempP = scorchMark.position;
 				tempP.y = 0.02f;
-				myExplosion.position = tempP;
-				Vector3 tempS = myExplosion.transform.localEulerAngles;
+				scorchMark.position = tempP;
+				Vector3 tempS = scorchMark.transform.localEulerAngles;
 				tempS.y = UnityEngine.Random.Range(0,359);
-				myExplosion.transform.localEulerAngles = tempS;
-				myExplosion.parent = myScorchParent;
+				scorchMark.transform.localEulerAngles = tempS;
+				scorchMark.parent = myScorchParent;
 				Instantiate( myBigExplosion, this.transform.position, Quaternion.identity );
 				
 				Destroy( gameObject );
