@@ -254,7 +254,7 @@ public class TowerLogic : MonoBehaviour {
 								myMissile.myDamage = _damage;
 								myMissile.myTarget = _myTarget;
 								myMissile.myOwner = (TowerLogic)(this.GetComponent("TowerLogic"));
-								Physics.IgnoreCollision((Collider)(myProjectile.collider), (Collider)(this.collider));
+								Physics.IgnoreCollision(myProjectile.collider, this.collider);
 								break;
 							case "laser":
 								myProjectile.name = _name + "'s laser";
@@ -280,14 +280,14 @@ public class TowerLogic : MonoBehaviour {
 								ProjectileLogic myBullet = (ProjectileLogic)(myProjectile.GetComponent("ProjectileLogic"));
 								myBullet.myDamage = _damage;
 								myBullet.myOwner = (TowerLogic)(this.GetComponent("TowerLogic"));
-								Physics.IgnoreCollision((Collider)(myProjectile.collider), (Collider)(this.collider));
+								Physics.IgnoreCollision(myProjectile.collider, this.collider);
 								break;
 							case "shell":
 								myProjectile.name = _name + "'s shell";
 								ProjectileLogic myShell = (ProjectileLogic)(myProjectile.GetComponent("ProjectileLogic"));
 								myShell.myDamage = _damage;
 								myShell.myOwner = (TowerLogic)(this.GetComponent("TowerLogic"));
-								Physics.IgnoreCollision((Collider)(myProjectile.collider), (Collider)(this.collider));
+								Physics.IgnoreCollision(myProjectile.collider, this.collider);
 								break;
 							}
 							if (myShootAudio && GameManager.instance.can_sfx()) {
