@@ -99,8 +99,8 @@ public class TowerLogic : MonoBehaviour {
 				radius_object.gameObject.active = false;
 			}
 			myScreenPos = Camera.main.WorldToScreenPoint(transform.position);
-			myHealthValue = (int)(Mathf.Round((UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth)) * 10) -1);
-			myHealthAlpha = ((10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f) + 0.2f;
+			myHealthValue = (int)(Mathf.Round(((float)_health / _starthealth) * 10) -1);
+			myHealthAlpha = ((10 - myHealthValue) * 0.1f) + 0.2f;
 			if (_myProjectile) _myProjectileName = _myProjectile.transform.name;
 			mySelection.active = false;
 			myScorchParent = GameObject.Find("_ScorchElements").transform;
@@ -314,9 +314,9 @@ public class TowerLogic : MonoBehaviour {
 		this.addUpgrade(amt);
 		_value += amt;
 		_health = _starthealth;
-		myHealthValue = (int)(Mathf.Round((UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth)) * 10) -1);
+		myHealthValue = (int)(Mathf.Round(((float)_health / _starthealth) * 10) -1);
 		if (mySmoke.emit) mySmoke.emit = false;
-		myHealthAlpha = ((10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f) + 0.2f;
+		myHealthAlpha = ((10 - myHealthValue) * 0.1f) + 0.2f;
 	}
 	
 
@@ -324,9 +324,9 @@ public class TowerLogic : MonoBehaviour {
 		_health += amt;
 		this.addUpgrade(amt);
 		if (_health > _starthealth) _health = _starthealth;
-		myHealthValue = (int)(Mathf.Round((UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth)) * 10) -1);
+		myHealthValue = (int)(Mathf.Round(((float)_health / _starthealth) * 10) -1);
 		if (mySmoke.emit) mySmoke.emit = false;
-		myHealthAlpha = ((10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f) + 0.2f;
+		myHealthAlpha = ((10 - myHealthValue) * 0.1f) + 0.2f;
 	}
 	
 	
@@ -522,10 +522,10 @@ public class TowerLogic : MonoBehaviour {
 	public void ApplyDamage(int damage) {
 		_health -= damage;
 		
-		myHealthValue = (int)(Mathf.Round((UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth)) * 10) -1);
+		myHealthValue = (int)(Mathf.Round(((float)_health / _starthealth) * 10) -1);
 		if (myHealthValue < 5 && !mySmoke.emit) mySmoke.emit = true;
 		if (myHealthValue < 1) myHealthValue = 0;
-		myHealthAlpha = ((10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f) + 0.2f;
+		myHealthAlpha = ((10 - myHealthValue) * 0.1f) + 0.2f;
 	}
 
 	public void slaughter(int amt) {
