@@ -99,8 +99,8 @@ public class TowerLogic : MonoBehaviour {
 				radius_object.gameObject.active = false;
 			}
 			myScreenPos = Camera.main.WorldToScreenPoint(transform.position);
-			myHealthValue = (int)(Mathf.Round((UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth)) * 10) -1);
-			myHealthAlpha = ((10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f) + 0.2f;
+			myHealthValue = (int)(Mathf.Round(((float)_health / _starthealth) * 10) -1);
+			myHealthAlpha = ((10 - myHealthValue) * 0.1f) + 0.2f;
 			if (_myProjectile) _myProjectileName = _myProjectile.transform.name;
 			mySelection.active = false;
 			myScorchParent = GameObject.Find("_ScorchElements").transform;
@@ -128,16 +128,14 @@ public class TowerLogic : MonoBehaviour {
 				
 				this.GameLogic.numTowers--;
 				
-				Transform myExplosion = (Transform)(Instantiate( myScorch, this.transform.position, Quaternion.identity ));
-				float myY = 0.02f;
-				Vector3 tempP = myExplosion.position;
-				tempP.y = myY;
-				myExplosion.position = tempP;
-				float myScorchY = UnityEngine.Random.Range(0,359);
-				Vector3 tempS = myExplosion.transform.localEulerAngles;
-				tempS.y = myScorchY;
-				myExplosion.transform.localEulerAngles = tempS;
-				myExplosion.parent = myScorchParent;
+				Transform scorchMark = (Transform)(Instantiate( myScorch, this.transform.position, Quaternion.identity ));
+				Vector3 tempP = scorchMark.position;
+				tempP.y = 0.02f;
+				scorchMark.position = tempP;
+				Vector3 tempS = scorchMark.transform.localEulerAngles;
+				tempS.y = UnityEngine.Random.Range(0,359);
+				scorchMark.transform.localEulerAngles = tempS;
+				scorchMark.parent = myScorchParent;
 				Instantiate( myBigExplosion, this.transform.position, Quaternion.identity );
 				
 				Destroy( gameObject );
@@ -256,7 +254,7 @@ public class TowerLogic : MonoBehaviour {
 								myMissile.myDamage = _damage;
 								myMissile.myTarget = _myTarget;
 								myMissile.myOwner = (TowerLogic)(this.GetComponent("TowerLogic"));
-								Physics.IgnoreCollision((Collider)(myProjectile.collider), (Collider)(this.collider));
+								Physics.IgnoreCollision(myProjectile.collider, this.collider);
 								break;
 							case "laser":
 								myProjectile.name = _name + "'s laser";
@@ -282,14 +280,14 @@ public class TowerLogic : MonoBehaviour {
 								ProjectileLogic myBullet = (ProjectileLogic)(myProjectile.GetComponent("ProjectileLogic"));
 								myBullet.myDamage = _damage;
 								myBullet.myOwner = (TowerLogic)(this.GetComponent("TowerLogic"));
-								Physics.IgnoreCollision((Collider)(myProjectile.collider), (Collider)(this.collider));
+								Physics.IgnoreCollision(myProjectile.collider, this.collider);
 								break;
 							case "shell":
 								myProjectile.name = _name + "'s shell";
 								ProjectileLogic myShell = (ProjectileLogic)(myProjectile.GetComponent("ProjectileLogic"));
 								myShell.myDamage = _damage;
 								myShell.myOwner = (TowerLogic)(this.GetComponent("TowerLogic"));
-								Physics.IgnoreCollision((Collider)(myProjectile.collider), (Collider)(this.collider));
+								Physics.IgnoreCollision(myProjectile.collider, this.collider);
 								break;
 							}
 							if (myShootAudio && GameManager.instance.can_sfx()) {
@@ -316,9 +314,9 @@ public class TowerLogic : MonoBehaviour {
 		this.addUpgrade(amt);
 		_value += amt;
 		_health = _starthealth;
-		myHealthValue = (int)(Mathf.Round((UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth)) * 10) -1);
+		myHealthValue = (int)(Mathf.Round(((float)_health / _starthealth) * 10) -1);
 		if (mySmoke.emit) mySmoke.emit = false;
-		myHealthAlpha = ((10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f) + 0.2f;
+		myHealthAlpha = ((10 - myHealthValue) * 0.1f) + 0.2f;
 	}
 	
 
@@ -326,9 +324,9 @@ public class TowerLogic : MonoBehaviour {
 		_health += amt;
 		this.addUpgrade(amt);
 		if (_health > _starthealth) _health = _starthealth;
-		myHealthValue = (int)(Mathf.Round((UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth)) * 10) -1);
+		myHealthValue = (int)(Mathf.Round(((float)_health / _starthealth) * 10) -1);
 		if (mySmoke.emit) mySmoke.emit = false;
-		myHealthAlpha = ((10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f) + 0.2f;
+		myHealthAlpha = ((10 - myHealthValue) * 0.1f) + 0.2f;
 	}
 	
 	
@@ -524,10 +522,10 @@ public class TowerLogic : MonoBehaviour {
 	public void ApplyDamage(int damage) {
 		_health -= damage;
 		
-		myHealthValue = (int)(Mathf.Round((UnityBuiltins.parseFloat(_health) / UnityBuiltins.parseFloat(_starthealth)) * 10) -1);
+		myHealthValue = (int)(Mathf.Round(((float)_health / _starthealth) * 10) -1);
 		if (myHealthValue < 5 && !mySmoke.emit) mySmoke.emit = true;
 		if (myHealthValue < 1) myHealthValue = 0;
-		myHealthAlpha = ((10 - UnityBuiltins.parseFloat(myHealthValue)) * 0.1f) + 0.2f;
+		myHealthAlpha = ((10 - myHealthValue) * 0.1f) + 0.2f;
 	}
 
 	public void slaughter(int amt) {
