@@ -117,9 +117,8 @@ public class GalleryGUI : MonoBehaviour
 			}
 			GUILayout.EndHorizontal();
 
-			float a = opt_fader;
 			Color c = GUI.color;
-			c.a = a;
+			c.a = opt_fader;
 			GUI.color = c;
 
 			GUILayout.BeginHorizontal();
@@ -135,9 +134,8 @@ public class GalleryGUI : MonoBehaviour
 
 			GUILayout.Space(5);
 
-			a = 1;
 			c = GUI.color;
-			c.a = a;
+			c.a = 1;
 			GUI.color = c;
 		}
 		GUILayout.EndVertical();
@@ -200,9 +198,8 @@ public class GalleryGUI : MonoBehaviour
 				
 		if (fader > 0)
 		{
-			float a = fader;
 			Color c = GUI.color;
-			c.a = a;
+			c.a = fader;
 			GUI.color = c;
 			
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), menu_background_glow);
