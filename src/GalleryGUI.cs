@@ -238,28 +238,28 @@ public class GalleryGUI : MonoBehaviour
 		loadinglevelsstatus = "ACCESSING QUAMELIN GAME SERVER";
 		
 		float error_timer = 0;
-		int current = 0;
+		int numLevels = 0;
 		foreach (userLevelDetails old in userLevels) if (old.lThumbnail != thumbnailLoading) Destroy(old.lThumbnail);
 		userLevels.Clear();
 		
 		//grab the level count
-		string filename = "http://games.example/circuitdefenders/levels/getlevelcount_15.asp";
-		WWWForm form = new WWWForm();
-		form.AddField("userid", PlayerPrefs.GetString("userid"));
-		form.AddField("mine","no");
-		form.AddField("levelversion",GameManager.levelversion);
+		string countUrl = "http://games.example/circuitdefenders/levels/getlevelcount_15.asp";
+		WWWForm countForm = new WWWForm();
+		countForm.AddField("userid", PlayerPrefs.GetString("userid"));
+		countForm.AddField("mine","no");
+		countForm.AddField("levelversion",GameManager.levelversion);
 		
 		debugText = debugText + "Getting Level Count\n";
 		
-		WWW www = new WWW(filename, form);
+		WWW countWww = new WWW(countUrl, countForm);
 		
-		while(www.progress<1 && error_timer<5)
+		while(countWww.progress<1 && error_timer<5)
 		{
 			error_timer += Time.deltaTime;
 			yield return null;
 		}
 		
-		if (www.error != null || www.progress < 1)
+		if (countWww.error != null || countWww.progress < 1)
 		{
 			debugText = debugText + "Error getting to S3 server to get level count!\n";
 			loadinglevelsstatus = "ERROR ACCESSING QUAMELIN GAME SERVER";	
@@ -269,18 +269,18 @@ public class GalleryGUI : MonoBehaviour
 		}
 		else
 		{
-			if (www.isDone)
+			if (countWww.isDone)
 			{
-				if (www.data != null && int.TryParse(www.data, out current))
+				if (countWww.data != null && int.TryParse(countWww.data, out numLevels))
 				{
-					recs = current;
+					recs = numLevels;
 					debugText = debugText + recs + " levels found\n";
 					
 				}
 				else
 				{
 					debugText = debugText + "no levels found\n";
-					current = 0;
+					numLevels = 0;
 					loadinglevelsstatus = "NO LEVELS FOUND";	
 					yield return new WaitForSeconds(1);
 				}
@@ -289,34 +289,34 @@ public class GalleryGUI : MonoBehaviour
 			}
 		}	
 		
-		if (current>0)
+		if (numLevels>0)
 		{
 			int lcnt = 0;
-			if (current>filterNumber+6) lcnt = filterNumber+6;
-			else lcnt = current;
+			if (numLevels>filterNumber+6) lcnt = filterNumber+6;
+			else lcnt = numLevels;
 			//grab the levels
 			loadinglevelsstatus = "LOADING THUMBNAILS " + (filterNumber+1) + " - " + lcnt;
-			levelstext = "(" + (filterNumber+1) + " - " + lcnt + ") of " + current + " Levels";
+			levelstext = "(" + (filterNumber+1) + " - " + lcnt + ") of " + numLevels + " Levels";
 			debugText = debugText + "going to grab: " + levelstext;
 			
-			string filename2 = "http://games.example/circuitdefenders/levels/getgallery_15.asp";
-			WWWForm form2 = new WWWForm();
-			form2.AddField("userid", PlayerPrefs.GetString("userid"));
-			form2.AddField("levelversion",GameManager.levelversion);
-			form2.AddField("level_num", filterNumber);
-			form2.AddField("level_count", lcnt);
-			form2.AddField("sortfilter",GameManager.userGalleryFilter);
+			string url = "http://games.example/circuitdefenders/levels/getgallery_15.asp";
+			WWWForm form = new WWWForm();
+			form.AddField("userid", PlayerPrefs.GetString("userid"));
+			form.AddField("levelversion",GameManager.levelversion);
+			form.AddField("level_num", filterNumber);
+			form.AddField("level_count", lcnt);
+			form.AddField("sortfilter",GameManager.userGalleryFilter);
 			
-			WWW www2 = new WWW(filename2, form2);
+			WWW www = new WWW(url, form);
 			
 			error_timer = 0;
-			while(!www2.isDone && error_timer<5)
+			while(!www.isDone && error_timer<5)
 			{
 				error_timer += Time.deltaTime;
 				yield return null;
 			}
 			
-			if (www2.error != null || !www2.isDone)
+			if (www.error != null || !www.isDone)
 			{
 				debugText = debugText + "error accessing S3 server to grab level data\n";
 				loadinglevelsstatus = "ERROR ACCESSING QUAMELIN GAME SERVER";	
@@ -324,11 +324,11 @@ public class GalleryGUI : MonoBehaviour
 			}
 			else
 			{
-				if (www2.data != null) 
+				if (www.data != null) 
 				{
 					debugText = debugText + "clearing use levels array\n";
 					
-					string[] levelData = www2.data.Split('\n');
+					string[] levelData = www.data.Split('\n');
 					debugText = debugText + "have new level data\n";
 					
 					for (int ldc=0;ldc<levelData.GetLength(0)-1;ldc++)
@@ -354,7 +354,7 @@ public class GalleryGUI : MonoBehaviour
 				}
 				else
 				{
-					current = 0;
+					numLevels = 0;
 					loadinglevelsstatus = "NO LEVELS FOUND";	
 					yield return new WaitForSeconds(1);
 				}
@@ -367,7 +367,7 @@ public class GalleryGUI : MonoBehaviour
 		}
 		else
 		{
-			current = 0;
+			numLevels = 0;
 			loadinglevelsstatus = "NO NEW USER LEVELS FOUND";	
 			yield return new WaitForSeconds(1);
 		}
@@ -378,16 +378,16 @@ public class GalleryGUI : MonoBehaviour
 	
 	public IEnumerator getThumbnail(int s3level, int levelid) 
 	{
-		string filename = "http://games.example/circuitdefenders/levels/thumbnails/level_" + levelid+ ".png";
+		string url = "http://games.example/circuitdefenders/levels/thumbnails/level_" + levelid+ ".png";
 		Texture2D foundTexture = new Texture2D(160,120);
-		WWW www = new WWW(filename);
+		WWW www = new WWW(url);
 		yield return www;
 		if (userLevels.Count>s3level && ((userLevelDetails)userLevels[s3level]).lID==levelid)
 		{
 			www.LoadImageIntoTexture(foundTexture);
-			userLevelDetails l2 = (userLevelDetails)userLevels[s3level];
-			l2.lThumbnail = foundTexture;
-			userLevels[s3level] = l2;
+			userLevelDetails level = (userLevelDetails)userLevels[s3level];
+			level.lThumbnail = foundTexture;
+			userLevels[s3level] = level;
 		}
 		else Destroy(foundTexture);
 		yield return null;
