@@ -96,10 +96,8 @@ public class GalleryAllGUI : MonoBehaviour {
 						if(counter==3){
 							GUILayout.EndHorizontal();
 							
-							float tempColor = opt_fader;
-							Color tempStyleColor;
-							tempStyleColor = GUI.color;
-			             	tempStyleColor.a = tempColor;
+							Color tempStyleColor = GUI.color;
+			             	tempStyleColor.a = opt_fader;
 			             	GUI.color = tempStyleColor;
 							
 							GUILayout.BeginHorizontal();
@@ -115,9 +113,8 @@ public class GalleryAllGUI : MonoBehaviour {
 							GUILayout.EndHorizontal();
 							GUILayout.Space(5);
 							
-							tempColor = 1.0f;
 							tempStyleColor = GUI.color;
-			             	tempStyleColor.a = tempColor;
+			             	tempStyleColor.a = 1.0f;
 			             	GUI.color = tempStyleColor;
 							
 							
@@ -166,10 +163,8 @@ public class GalleryAllGUI : MonoBehaviour {
 		GUILayout.EndArea ();
 		
 		if(fader>0){
-			float tempColor = fader;
-			Color tempStyleColor;
-			tempStyleColor = GUI.color;
-             	tempStyleColor.a = tempColor;
+			Color tempStyleColor = GUI.color;
+             	tempStyleColor.a = fader;
              GUI.color = tempStyleColor;
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),menu_background_glow);
 		}
