@@ -180,21 +180,21 @@ public class GalleryAllGUI : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		form.AddField("userid",PlayerPrefs.GetString("userid"));
 		form.AddField("levelid",levelid);
-		WWW hs_post = new WWW(url, form);
+		WWW www = new WWW(url, form);
 
 		float elapsedTime = 0.0f;
 
 		// Wait until the download is done
-		yield return hs_post;
-		while((!hs_post.isDone) && (elapsedTime < 6.0f)){
+		yield return www;
+		while((!www.isDone) && (elapsedTime < 6.0f)){
 			elapsedTime += Time.deltaTime;
 			yield return null;
 		}
 		
-		if(hs_post.error != null) {
+		if(www.error != null) {
 			print("Could not load gallry level ");
 		}else{
-			fileIO.wwwload(hs_post.data, "yes");		
+			fileIO.wwwload(www.data, "yes");		
 		}
 	}
 	
@@ -207,20 +207,20 @@ public class GalleryAllGUI : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		form.AddField("userid",PlayerPrefs.GetString("userid"));
 		form.AddField("levelid",levelid);
-		WWW hs_post = new WWW(url, form);
+		WWW www = new WWW(url, form);
 
 		float elapsedTime = 0.0f;
 
 		// Wait until the download is done
-		yield return hs_post;
-		while((!hs_post.isDone) && (elapsedTime < 6.0f)){
+		yield return www;
+		while((!www.isDone) && (elapsedTime < 6.0f)){
 			elapsedTime += Time.deltaTime;
 			yield return null;
 		}
 		
-		if(hs_post.error == null) {
-			print(hs_post.data);
-			fileIO.wwwloadcopy(hs_post.data, "no");
+		if(www.error == null) {
+			print(www.data);
+			fileIO.wwwloadcopy(www.data, "no");
 			GameManager.levelToEdit=GameManager.s3Levels.Count-1;
 			Application.LoadLevel("_LevelBuilder");
 		}else{
@@ -240,29 +240,29 @@ public class GalleryAllGUI : MonoBehaviour {
 		int numLevels = 0;
 		userLevels.Clear();
 		
-		string url1="http://games.example/circuitdefenders/levels/getlevelcounta.asp";
-		WWWForm form1 = new WWWForm();
-		form1.AddField("userid",PlayerPrefs.GetString("userid"));
-		form1.AddField("mine","no");
-		form1.AddField("levelversion",GameManager.levelversion);
+		string countUrl="http://games.example/circuitdefenders/levels/getlevelcounta.asp";
+		WWWForm countForm = new WWWForm();
+		countForm.AddField("userid",PlayerPrefs.GetString("userid"));
+		countForm.AddField("mine","no");
+		countForm.AddField("levelversion",GameManager.levelversion);
 		
 		debugText+="Getting Level Count\n";
-		WWW hs_posta = new WWW(url1, form1);
+		WWW countWww = new WWW(countUrl, countForm);
 		
 
 					
-		while(hs_posta.progress < 1.0f && elapsedTime < 5.0f){
+		while(countWww.progress < 1.0f && elapsedTime < 5.0f){
 			elapsedTime += Time.deltaTime;
 			yield return null;
 		}
 						
-		if(hs_posta.error != null || hs_posta.progress < 1.0f) {
+		if(countWww.error != null || countWww.progress < 1.0f) {
 			debugText+="Error getting to S3 server to get level count!\n";
 			loadinglevelsstatus="ERROR ACCESSING QUAMELIN GAME SERVER";
 			yield return new WaitForSeconds(1);
 		}else{
-			if(hs_posta.isDone){
-				if(hs_posta.data!=null && int.TryParse(hs_posta.data, out numLevels))	{
+			if(countWww.isDone){
+				if(countWww.data!=null && int.TryParse(countWww.data, out numLevels))	{
 					recs=numLevels;
 					debugText+=recs+" levels found\n";	
 				}else{
@@ -311,12 +311,12 @@ public class GalleryAllGUI : MonoBehaviour {
 					debugText+="have new level data\n";
 					for(int a=0; a<levelHolder.Length-1;a++){
 						debugText+="splitting new level data\n";
-						string[] nameFill = levelHolder[a].Split("|"[0]);
+						string[] levelArray = levelHolder[a].Split("|"[0]);
 						a_userLevelDetails newLevel = new a_userLevelDetails();
 
-						newLevel.lID = int.Parse(nameFill[0]);
-						newLevel.lName=nameFill[1];
-						newLevel.lOwner=nameFill[2];
+						newLevel.lID = int.Parse(levelArray[0]);
+						newLevel.lName=levelArray[1];
+						newLevel.lOwner=levelArray[2];
 						
 						
 						newLevel.lThumbnail=thumbnailLoading;
@@ -324,7 +324,7 @@ public class GalleryAllGUI : MonoBehaviour {
 						userLevels.Add(newLevel);
 						
 						StartCoroutine(getThumbnail(userLevels.Count-1, newLevel.lID));
-						debugText+="levelid "+nameFill[0]+" done!\n";
+						debugText+="levelid "+levelArray[0]+" done!\n";
 					}
 				}else{
 					numLevels=0;
