@@ -307,11 +307,11 @@ public class GalleryAllGUI : MonoBehaviour {
 				if(www.data!=null){
 					debugText+="clearing use levels array\n";
 					string[] levelHolder;
-					levelHolder = www.data.Split("\n"[0]);
+					levelHolder = www.data.Split('\n');
 					debugText+="have new level data\n";
 					for(int a=0; a<levelHolder.Length-1;a++){
 						debugText+="splitting new level data\n";
-						string[] levelArray = levelHolder[a].Split("|"[0]);
+						string[] levelArray = levelHolder[a].Split('|');
 						a_userLevelDetails newLevel = new a_userLevelDetails();
 
 						newLevel.lID = int.Parse(levelArray[0]);
