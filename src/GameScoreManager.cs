@@ -188,13 +188,11 @@ public class GameScoreManager : MonoBehaviour
 		}
 		else
 		{
-			string datt = WWW.UnEscapeURL(item.data);
+			string[] scoreParts = WWW.UnEscapeURL(item.data).Split('@');
 
-			string[] itt = datt.ToString().Split("@"[0]);
-
-			myScore = itt[0];
-			cur = int.Parse (itt[1]);
-			recs = int.Parse (itt[2]);
+			myScore = scoreParts[0];
+			cur = int.Parse (scoreParts[1]);
+			recs = int.Parse (scoreParts[2]);
 
 			readyPage = true;
 
@@ -204,16 +202,16 @@ public class GameScoreManager : MonoBehaviour
 
 	public string WhichScores()
 	{
-		string url = "?num="+filterNumber;
+		string query = "?num="+filterNumber;
 
-		if (GameManager.opt_filterHS) url += "&userid="+WWW.EscapeURL(PlayerPrefs.GetString("userid"));
+		if (GameManager.opt_filterHS) query += "&userid="+WWW.EscapeURL(PlayerPrefs.GetString("userid"));
 
 		if (filterDNum > 0)
 		{
-			url += "&diff="+ (filterDNum-1);
+			query += "&diff="+ (filterDNum-1);
 		}
 
-		return "http://scores.example/circuitdefenders/get_score_15.asp"+url;
+		return "http://scores.example/circuitdefenders/get_score_15.asp"+query;
 	}
 
 	public void Main () {}
