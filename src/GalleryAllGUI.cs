@@ -83,7 +83,7 @@ public class GalleryAllGUI : MonoBehaviour {
 					GUILayout.FlexibleSpace();
 					int counter=0;
 					for(int i=0; i<userLevels.Count; i++){
-						a_userLevelDetails level = (a_userLevelDetails)userLevels[i];
+						userLevelDetails level = (userLevelDetails)userLevels[i];
 						GUILayout.BeginVertical();
 						if(GUILayout.Button(level.lThumbnail,"levelthumbnail",GUILayout.Width(168),GUILayout.Height(128)) && !GameManager.Demo){
 								StartCoroutine(upgradeUserLevel(level.lID));
@@ -312,7 +312,7 @@ public class GalleryAllGUI : MonoBehaviour {
 					for(int a=0; a<levelHolder.Length-1;a++){
 						debugText+="splitting new level data\n";
 						string[] levelArray = levelHolder[a].Split('|');
-						a_userLevelDetails newLevel = new a_userLevelDetails();
+						userLevelDetails newLevel = new userLevelDetails();
 
 						newLevel.lID = int.Parse(levelArray[0]);
 						newLevel.lName=levelArray[1];
@@ -346,9 +346,9 @@ public class GalleryAllGUI : MonoBehaviour {
 		Texture2D temp = new Texture2D(160,120);
 		WWW www = new WWW (url);
 		yield return www;
-		if(userLevels.Count>s3level && ((a_userLevelDetails)userLevels[s3level]).lID==levelid){
+		if(userLevels.Count>s3level && ((userLevelDetails)userLevels[s3level]).lID==levelid){
 			www.LoadImageIntoTexture(temp);
-			((a_userLevelDetails)userLevels[s3level]).lThumbnail=temp;
+			((userLevelDetails)userLevels[s3level]).lThumbnail=temp;
 		}
 	}
 	
