@@ -24,8 +24,7 @@ public class Waypoint : MonoBehaviour
 		levelbuilderGUI = (LevelBuilderGUI)guiobj.GetComponent("LevelBuilderGUI");
 		
 		GameObject gameLogicObj = GameObject.Find("_LevelBuilderLogic");
-		object GameHelp = gameLogicObj.GetComponent("LevelBuilderLogic");
-		this.GameLogic = (LevelBuilderLogic)GameHelp;
+		this.GameLogic = (LevelBuilderLogic)gameLogicObj.GetComponent("LevelBuilderLogic");
 	}
 	
 	public void FixedUpdate()
@@ -40,8 +39,7 @@ public class Waypoint : MonoBehaviour
 	{
 		if (!this.levelbuilderGUI.showSaveDialog && !this.GameLogic.help && this.GameLogic.numSaveStatus < 1)
 		{
-			float x = this.myScreenPos.x - 6;
-			GUI.Label(new Rect(x, Screen.height - this.myScreenPos.y + 8, 20f, 20f), this.myNum.ToString());
+			GUI.Label(new Rect(this.myScreenPos.x - 6, Screen.height - this.myScreenPos.y + 8, 20f, 20f), this.myNum.ToString());
 		}
 	}
 

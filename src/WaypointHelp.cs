@@ -13,8 +13,7 @@ public class WaypointHelp : MonoBehaviour
 	public void Start()
 	{
 		GameObject gameLogicObj = GameObject.Find("_LevelBuilderLogic");
-		object GameHelp = gameLogicObj.GetComponent("LevelBuilderLogic");
-		this.GameLogic = (LevelBuilderLogic)GameHelp;
+		this.GameLogic = (LevelBuilderLogic)gameLogicObj.GetComponent("LevelBuilderLogic");
 	}
 
 	public void OnMouseOver()
