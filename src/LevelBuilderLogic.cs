@@ -362,27 +362,27 @@ public class LevelBuilderLogic : MonoBehaviour
 				form.AddField("leveldate", GameManager.temp_date);
 			}
 
-			string tripledelim = "\n";
-			string xdelim = "";
+			string lineBreak = "\n";
+			string wpData = "";
 			for(int i = 0;i < wp.Count;i += 1)
 			{
 				Vector3 a_point = (Vector3)wp[i];
-				xdelim += a_point.x + "@" + a_point.z + tripledelim;
+				wpData += a_point.x + "@" + a_point.z + lineBreak;
 			}
-			xdelim += "ENDWP";
+			wpData += "ENDWP";
 
-			string xxdelim = "";
+			string mapData = "";
 			for(int i = 0; i < me.Count; i += 1)
 			{
 				mapItem a_map_item = (mapItem)me[i];
-				xxdelim += a_map_item.mPosition.x + "@" + a_map_item.mPosition.z + "@" +a_map_item.mRotation + "@" + a_map_item.mItemName + tripledelim;
+				mapData += a_map_item.mPosition.x + "@" + a_map_item.mPosition.z + "@" +a_map_item.mRotation + "@" + a_map_item.mItemName + lineBreak;
 			}
-			xxdelim += "ENDMAP";
+			mapData += "ENDMAP";
         	
 			numSaveStatus = 5;
 			
-			form.AddField("ldata", xdelim);
-			form.AddField("mdata", xxdelim);
+			form.AddField("ldata", wpData);
+			form.AddField("mdata", mapData);
 
 			WWW www = new WWW(url,form);
 			yield return www;
@@ -402,7 +402,7 @@ public class LevelBuilderLogic : MonoBehaviour
 					// update the database id for this level
 					level_details.lID = newID;
 					GameManager.s3Levels[levelNum] = level_details;
-					StartCoroutine(UploadPNG(bytes, www.data.ToString()));
+					StartCoroutine(UploadPNG(bytes, www.data));
 				}
 		}
 		// if show gui has been toggled back on, that means we are cancelling
@@ -526,7 +526,7 @@ public class LevelBuilderLogic : MonoBehaviour
 
 		for(int i = 0;i < bad_words.Length;i += 1)
 		{
-			int n = (int)word.ToLower().IndexOf(bad_words[i].ToLower());
+			int n = word.ToLower().IndexOf(bad_words[i].ToLower());
 			if(n > -1)
 				return false;
 		}
@@ -538,7 +538,7 @@ public class LevelBuilderLogic : MonoBehaviour
 	public static Texture2D TextureResize(Texture2D texture, int newWidth, int newHeight, bool apply)
 	{
 		Texture2D outputTexture = new Texture2D(newWidth, newHeight);
-		Vector2 ratio = new Vector2((float)(texture.width+0f)/(float)(newWidth+0f), (float)(texture.height+0f)/(float)(newHeight+0f));
+		Vector2 ratio = new Vector2((float)texture.width/newWidth, (float)texture.height/newHeight);
 		Vector2 interpolatedPixel = new Vector2(0.0f, 0.0f);
 		Vector2 interpolatedPixel2 = new Vector2(0.0f, 0.0f);
 		Vector2 one = new Vector2(1.0f, 1.0f);
@@ -584,19 +584,19 @@ public class LevelBuilderLogic : MonoBehaviour
 
 					f5 = interpolatedPixel2.x * topLeft.b + interpolatedPixel.x * topRight.b;
 					f6 = interpolatedPixel2.x * botLeft.b + interpolatedPixel.x * botRight.b;
-					f1 = interpolatedPixel2.y * (f5+0f) + interpolatedPixel.y * (f6+0f);
+					f1 = interpolatedPixel2.y * f5 + interpolatedPixel.y * f6;
 					
 					f5 = interpolatedPixel2.x * topLeft.g + interpolatedPixel.x * topRight.g;
 					f6 = interpolatedPixel2.x * botLeft.g + interpolatedPixel.x * botRight.g;
-					f2 = interpolatedPixel2.y * (f5+0f) + interpolatedPixel.y * (f6+0f);
+					f2 = interpolatedPixel2.y * f5 + interpolatedPixel.y * f6;
 					
 					f5 = interpolatedPixel2.x * topLeft.r + interpolatedPixel.x * topRight.r;
 					f6 = interpolatedPixel2.x * botLeft.r + interpolatedPixel.x * botRight.r;
-					f3 = interpolatedPixel2.y * (f5+0f) + interpolatedPixel.y * (f6+0f);
+					f3 = interpolatedPixel2.y * f5 + interpolatedPixel.y * f6;
 					
 					f5 = interpolatedPixel2.x * topLeft.a + interpolatedPixel.x * topRight.a;
 					f6 = interpolatedPixel2.x * botLeft.a + interpolatedPixel.x * botRight.a;
-					f4 = interpolatedPixel2.y * (f5+0f) + interpolatedPixel.y * (f6+0f);
+					f4 = interpolatedPixel2.y * f5 + interpolatedPixel.y * f6;
 
 					colors2[y*outputTexture.width + x] = new Color(f3,f2,f1,f4);
 				}
