@@ -47,7 +47,7 @@ using Boo.Lang;
 		l_owner = GameManager.uname;
 		
 		// check to see if we can show the style objects
-		if(((System.Array)GameLogic.style1_images).Length > 0 && ((System.Array)GameLogic.style1_images).Length == ((System.Array)GameLogic.style1_objects).Length)
+		if(GameLogic.style1_images.Length > 0 && GameLogic.style1_images.Length == GameLogic.style1_objects.Length)
 			okToShowStyleObjects = true;
 		else
 			okToShowStyleObjects = false;
@@ -411,9 +411,8 @@ using Boo.Lang;
 			
 			// draw in fader
 	        if(this.fader > 0.0f){
-	            float fa = this.fader;
 	            Color c = GUI.color;
-	            c.a = fa;
+	            c.a = this.fader;
 	            GUI.color = c;
 	            GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),this.menu_background);
 	        }
