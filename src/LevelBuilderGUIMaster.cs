@@ -90,17 +90,17 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 			}
 			if (!this.showSaveDialog)
 			{
-				UnityEngine.GUI.Label(new UnityEngine.Rect(0f, System.Convert.ToSingle(checked(UnityEngine.Screen.height - 70)), 640f, 70f), new UnityEngine.GUIContent(string.Empty, " "));
-				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(5f, System.Convert.ToSingle(checked(UnityEngine.Screen.height - 64)), 640f, 64f), this.Tower_Bottom);
-				UnityEngine.GUILayout.BeginArea(checked(new UnityEngine.Rect(90f, (float)(UnityEngine.Screen.height - 32), 550f, 64f)));
+				UnityEngine.GUI.Label(new UnityEngine.Rect(0f, checked(UnityEngine.Screen.height - 70), 640f, 70f), new UnityEngine.GUIContent(string.Empty, " "));
+				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(5f, checked(UnityEngine.Screen.height - 64), 640f, 64f), this.Tower_Bottom);
+				UnityEngine.GUILayout.BeginArea(checked(new UnityEngine.Rect(90f, UnityEngine.Screen.height - 32, 550f, 64f)));
 				UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
 				UnityEngine.GUILayout.FlexibleSpace();
 				UnityEngine.GUILayout.BeginVertical(new UnityEngine.GUILayoutOption[0]);
 				UnityEngine.GUILayout.Label("Map Size", "labelC_small", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Height(14f)});
 				UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
 				UnityEngine.GUILayout.Label("Small", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(40f), UnityEngine.GUILayout.Height(20f)});
-				this.l_zoom = checked((int)UnityEngine.GUILayout.HorizontalSlider((float)this.l_zoom, 0f, 10f, new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(50f), UnityEngine.GUILayout.Height(20f)}));
-				UnityEngine.Camera.main.orthographicSize = (float)checked(35 + this.l_zoom);
+				this.l_zoom = checked((int)UnityEngine.GUILayout.HorizontalSlider(this.l_zoom, 0f, 10f, new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(50f), UnityEngine.GUILayout.Height(20f)}));
+				UnityEngine.Camera.main.orthographicSize = checked(35 + this.l_zoom);
 				UnityEngine.GUILayout.Label("Large", "labelR", new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(40f), UnityEngine.GUILayout.Height(20f)});
 				UnityEngine.GUILayout.EndHorizontal();
 				UnityEngine.GUILayout.EndVertical();
@@ -167,11 +167,11 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 				UnityEngine.GUILayout.EndArea();
 				if (this.GameLogic.helpTextMessage != string.Empty)
 				{
-					UnityEngine.GUI.Label(new UnityEngine.Rect(175f, System.Convert.ToSingle(checked(UnityEngine.Screen.height - 62)), 465f, 20f), this.GameLogic.helpTextMessage, "labelr");
+					UnityEngine.GUI.Label(new UnityEngine.Rect(175f, checked(UnityEngine.Screen.height - 62), 465f, 20f), this.GameLogic.helpTextMessage, "labelr");
 				}
 				if (this.GameLogic.showGUI)
 				{
-					if (UnityEngine.GUI.Button(new UnityEngine.Rect(5f, System.Convert.ToSingle(checked(UnityEngine.Screen.height - 64)), 20f, 26f), new UnityEngine.GUIContent(string.Empty, "Previous Component"), "TOWER_BUTTON_LEFT"))
+					if (UnityEngine.GUI.Button(new UnityEngine.Rect(5f, checked(UnityEngine.Screen.height - 64), 20f, 26f), new UnityEngine.GUIContent(string.Empty, "Previous Component"), "TOWER_BUTTON_LEFT"))
 					{
 						this.GameLogic.myNewItem = null;
 						this.currentItemNum = checked(this.currentItemNum - 1);
@@ -182,7 +182,7 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 					}
 					if (this.GameLogic.myNewItem != this.GameLogic.style1_objects[RuntimeServices.NormalizeArrayIndex(this.GameLogic.style1_objects, this.currentItemNum)])
 					{
-						if (UnityEngine.GUI.Button(new UnityEngine.Rect(20f, System.Convert.ToSingle(checked(UnityEngine.Screen.height - 128)), 128f, 128f), new UnityEngine.GUIContent(this.GameLogic.style1_images[RuntimeServices.NormalizeArrayIndex(this.GameLogic.style1_images, this.currentItemNum)], "Select a circuit item to place or select an item on the circuit to edit"), "MAP_BUTTON"))
+						if (UnityEngine.GUI.Button(new UnityEngine.Rect(20f, checked(UnityEngine.Screen.height - 128), 128f, 128f), new UnityEngine.GUIContent(this.GameLogic.style1_images[RuntimeServices.NormalizeArrayIndex(this.GameLogic.style1_images, this.currentItemNum)], "Select a circuit item to place or select an item on the circuit to edit"), "MAP_BUTTON"))
 						{
 							if (this.GameLogic.myNewItem != this.GameLogic.style1_objects[RuntimeServices.NormalizeArrayIndex(this.GameLogic.style1_objects, this.currentItemNum)])
 							{
@@ -194,7 +194,7 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 							}
 						}
 					}
-					else if (UnityEngine.GUI.Button(new UnityEngine.Rect(20f, System.Convert.ToSingle(checked(UnityEngine.Screen.height - 128)), 128f, 128f), new UnityEngine.GUIContent(this.GameLogic.style1_images_o[RuntimeServices.NormalizeArrayIndex(this.GameLogic.style1_images_o, this.currentItemNum)], "Click on circuit board to place this component"), "MAP_BUTTON"))
+					else if (UnityEngine.GUI.Button(new UnityEngine.Rect(20f, checked(UnityEngine.Screen.height - 128), 128f, 128f), new UnityEngine.GUIContent(this.GameLogic.style1_images_o[RuntimeServices.NormalizeArrayIndex(this.GameLogic.style1_images_o, this.currentItemNum)], "Click on circuit board to place this component"), "MAP_BUTTON"))
 					{
 						if (this.GameLogic.myNewItem != this.GameLogic.style1_objects[RuntimeServices.NormalizeArrayIndex(this.GameLogic.style1_objects, this.currentItemNum)])
 						{
@@ -205,7 +205,7 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 							this.GameLogic.myNewItem = null;
 						}
 					}
-					if (UnityEngine.GUI.Button(new UnityEngine.Rect(148f, System.Convert.ToSingle(checked(UnityEngine.Screen.height - 64)), 20f, 26f), new UnityEngine.GUIContent(string.Empty, "Next Component"), "TOWER_BUTTON_RIGHT"))
+					if (UnityEngine.GUI.Button(new UnityEngine.Rect(148f, checked(UnityEngine.Screen.height - 64), 20f, 26f), new UnityEngine.GUIContent(string.Empty, "Next Component"), "TOWER_BUTTON_RIGHT"))
 					{
 						this.GameLogic.myNewItem = null;
 						this.currentItemNum = checked(this.currentItemNum + 1);
@@ -221,9 +221,9 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 				}
 				if (this.GameLogic.help)
 				{
-					UnityEngine.GUI.Box(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 300), (float)(UnityEngine.Screen.height / 2 - 200), 600f, 400f)), string.Empty, "D_BOXFRAME_WHITE");
-					UnityEngine.GUI.Box(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 300), (float)(UnityEngine.Screen.height / 2 - 200), 600f, 400f)), string.Empty, "D_BOXFRAME_WHITE");
-					UnityEngine.GUILayout.BeginArea(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 300), (float)(UnityEngine.Screen.height / 2 - 200), 600f, 400f)), "Level Editor Help", "D_BOXFRAME_WHITE");
+					UnityEngine.GUI.Box(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 300, UnityEngine.Screen.height / 2 - 200, 600f, 400f)), string.Empty, "D_BOXFRAME_WHITE");
+					UnityEngine.GUI.Box(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 300, UnityEngine.Screen.height / 2 - 200, 600f, 400f)), string.Empty, "D_BOXFRAME_WHITE");
+					UnityEngine.GUILayout.BeginArea(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 300, UnityEngine.Screen.height / 2 - 200, 600f, 400f)), "Level Editor Help", "D_BOXFRAME_WHITE");
 					UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
 					UnityEngine.GUILayout.Space(10f);
 					UnityEngine.GUILayout.BeginVertical(new UnityEngine.GUILayoutOption[0]);
@@ -322,8 +322,8 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 			else if (this.showSaveDialog)
 			{
 				UnityEngine.GUI.depth = 2;
-				UnityEngine.GUILayout.BeginArea(new UnityEngine.Rect(0f, 0f, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height), new UnityEngine.GUIContent(string.Empty, "Dont Click!"), "D_BOX_SEL");
-				UnityEngine.GUILayout.BeginArea(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 150), (float)(UnityEngine.Screen.height / 2 - 100), 300f, 200f)), "Save New Level", "D_BOXFRAME_WHITE");
+				UnityEngine.GUILayout.BeginArea(new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height), new UnityEngine.GUIContent(string.Empty, "Dont Click!"), "D_BOX_SEL");
+				UnityEngine.GUILayout.BeginArea(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 150, UnityEngine.Screen.height / 2 - 100, 300f, 200f)), "Save New Level", "D_BOXFRAME_WHITE");
 				UnityEngine.GUILayout.BeginHorizontal(new UnityEngine.GUILayoutOption[0]);
 				UnityEngine.GUILayout.Space(10f);
 				UnityEngine.GUILayout.BeginVertical(new UnityEngine.GUILayoutOption[0]);
@@ -439,21 +439,21 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 				float a = this.fader;
 				color.a = a;
 				UnityEngine.GUI.color = color;
-				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0f, 0f, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height), this.menu_background);
+				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height), this.menu_background);
 			}
 		}
 		if (this.GameLogic.showSaveStatus)
 		{
 			if (UnityScript.Lang.Extensions.get_length(this.GameLogic.saveError) == 0)
 			{
-				UnityEngine.GUI.Label(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 200), (float)(UnityEngine.Screen.height / 2 - 40), 400f, 20f)), "Saving & Uploading Level", "TOWER_CENTER_W");
-				UnityEngine.GUI.Box(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 200), (float)(UnityEngine.Screen.height / 2 - 20), 400f, 40f)), string.Empty, "D_BOX_SQUARE_LOADER");
-				UnityEngine.GUI.DrawTexture(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 200), (float)(UnityEngine.Screen.height / 2 - 20), (float)(this.GameLogic.numSaveStatus * 4), 40f)), this.whiteloaderbar);
+				UnityEngine.GUI.Label(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 200, UnityEngine.Screen.height / 2 - 40, 400f, 20f)), "Saving & Uploading Level", "TOWER_CENTER_W");
+				UnityEngine.GUI.Box(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 200, UnityEngine.Screen.height / 2 - 20, 400f, 40f)), string.Empty, "D_BOX_SQUARE_LOADER");
+				UnityEngine.GUI.DrawTexture(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 200, UnityEngine.Screen.height / 2 - 20, this.GameLogic.numSaveStatus * 4, 40f)), this.whiteloaderbar);
 			}
 			else
 			{
-				UnityEngine.GUI.Label(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 200), (float)(UnityEngine.Screen.height / 2 - 40), 400f, 20f)), this.GameLogic.saveError, "TOWER_CENTER_W");
-				if (UnityEngine.GUI.Button(checked(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 50), (float)(UnityEngine.Screen.height / 2 - 10), 100f, 20f)), "Continue"))
+				UnityEngine.GUI.Label(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 200, UnityEngine.Screen.height / 2 - 40, 400f, 20f)), this.GameLogic.saveError, "TOWER_CENTER_W");
+				if (UnityEngine.GUI.Button(checked(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 50, UnityEngine.Screen.height / 2 - 10, 100f, 20f)), "Continue"))
 				{
 					this.GameLogic.showSaveStatus = false;
 					this.GameLogic.saveError = string.Empty;
