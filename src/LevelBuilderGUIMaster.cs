@@ -105,16 +105,16 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 				UnityEngine.GUILayout.EndHorizontal();
 				UnityEngine.GUILayout.EndVertical();
 				UnityEngine.GUILayout.FlexibleSpace();
-				string normal;
+				string helpLabel;
 				if (this.GameLogic.help)
 				{
-					normal = "Help Off";
+					helpLabel = "Help Off";
 				}
 				else
 				{
-					normal = "Help On";
+					helpLabel = "Help On";
 				}
-				if (UnityEngine.GUILayout.Button(new UnityEngine.GUIContent(normal, "Show Editor Help"), new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(90f)}))
+				if (UnityEngine.GUILayout.Button(new UnityEngine.GUIContent(helpLabel, "Show Editor Help"), new UnityEngine.GUILayoutOption[]{UnityEngine.GUILayout.Width(90f)}))
 				{
 					this.GameLogic.help = !this.GameLogic.help;
 				}
@@ -139,20 +139,20 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 						levelDetails.lUploaded = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToEdit], "lUploaded"));
 						levelDetails.lZoom = UnityScript.Lang.UnityBuiltins.parseInt(this.l_zoom);
 						levelDetails.lFilename = (string)RuntimeServices.Coerce(RuntimeServices.GetProperty(GameManager.s3Levels[GameManager.levelToEdit], "lFilename"), typeof(string));
-						string value = string.Empty;
+						string myWayPoints = string.Empty;
 
 						for (int i = 0; i < this.GameLogic.wayPoints.Count; i = checked(i + 1))
 						{
-							value = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", value, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(this.GameLogic.wayPoints[i], "x"), ","), RuntimeServices.GetProperty(this.GameLogic.wayPoints[i], "z")), "|")), typeof(string));
+							myWayPoints = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", myWayPoints, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(this.GameLogic.wayPoints[i], "x"), ","), RuntimeServices.GetProperty(this.GameLogic.wayPoints[i], "z")), "|")), typeof(string));
 						}
-						levelDetails.lWaypoints = value;
-						string value2 = string.Empty;
+						levelDetails.lWaypoints = myWayPoints;
+						string myMapElements = string.Empty;
 
 						for (int j = 0; j < this.GameLogic.mapElements.Count; j = checked(j + 1))
 						{
-							value2 = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", value2, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mPosition"), "x"), ","), RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mPosition"), "z")), ","), RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mRotation")), ","), RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mItemName")), "|")), typeof(string));
+							myMapElements = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", myMapElements, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mPosition"), "x"), ","), RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mPosition"), "z")), ","), RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mRotation")), ","), RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mItemName")), "|")), typeof(string));
 						}
-						levelDetails.lMapElements = value2;
+						levelDetails.lMapElements = myMapElements;
 						GameManager.s3Levels.RemoveAt(GameManager.levelToEdit);
 						GameManager.s3Levels.Insert(GameManager.levelToEdit, levelDetails);
 						this.GameLogic.StartCoroutine_Auto(this.GameLogic.uploadlevel(GameManager.levelToEdit, this.GameLogic.wayPoints, this.GameLogic.mapElements));
@@ -395,23 +395,23 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 						levelDetails.lSerial = UnityEngine.PlayerPrefs.GetString("userid");
 						levelDetails.lUploaded = ((!this.l_public) ? 0 : 1);
 						levelDetails.lZoom = UnityScript.Lang.UnityBuiltins.parseInt(this.l_zoom);
-						string value = string.Empty;
+						string myWayPoints = string.Empty;
 
 						for (int i = 0; i < this.GameLogic.wayPoints.Count; i = checked(i + 1))
 						{
-							value = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", value, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(this.GameLogic.wayPoints[i], "x"), ","), RuntimeServices.GetProperty(this.GameLogic.wayPoints[i], "z")), "|")), typeof(string));
+							myWayPoints = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", myWayPoints, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(this.GameLogic.wayPoints[i], "x"), ","), RuntimeServices.GetProperty(this.GameLogic.wayPoints[i], "z")), "|")), typeof(string));
 						}
-						levelDetails.lWaypoints = value;
-						string value2 = string.Empty;
+						levelDetails.lWaypoints = myWayPoints;
+						string myMapElements = string.Empty;
 						for (int j = 0; j < this.GameLogic.mapElements.Count; j = checked(j + 1))
 						{
-							value2 = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", value2, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mPosition"), "x"), ","), RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mPosition"), "z")), ","), RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mRotation")), ","), RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mItemName")), "|")), typeof(string));
+							myMapElements = (string)RuntimeServices.Coerce(RuntimeServices.InvokeBinaryOperator("op_Addition", myMapElements, RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mPosition"), "x"), ","), RuntimeServices.GetProperty(RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mPosition"), "z")), ","), RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mRotation")), ","), RuntimeServices.GetProperty(this.GameLogic.mapElements[j], "mItemName")), "|")), typeof(string));
 						}
-						levelDetails.lMapElements = value2;
+						levelDetails.lMapElements = myMapElements;
 						GameManager.s3Levels.Add(levelDetails);
-						int num = checked(GameManager.s3Levels.Count - 1);
-						GameManager.levelToEdit = num;
-						this.GameLogic.StartCoroutine_Auto(this.GameLogic.uploadlevel(num, this.GameLogic.wayPoints, this.GameLogic.mapElements));
+						int newLevelID = checked(GameManager.s3Levels.Count - 1);
+						GameManager.levelToEdit = newLevelID;
+						this.GameLogic.StartCoroutine_Auto(this.GameLogic.uploadlevel(newLevelID, this.GameLogic.wayPoints, this.GameLogic.mapElements));
 						this.showSaveDialog = false;
 					}
 					else
@@ -436,8 +436,7 @@ public class LevelBuilderGUIMaster : UnityEngine.MonoBehaviour
 			if (this.fader > 0f)
 			{
 				UnityEngine.Color color = UnityEngine.GUI.color;
-				float a = this.fader;
-				color.a = a;
+				color.a = this.fader;
 				UnityEngine.GUI.color = color;
 				UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height), this.menu_background);
 			}
