@@ -27,7 +27,6 @@ public class LB_ObjectSelector: MonoBehaviour
 
 	public void Update ()
 	{
-		LB_ObjectSelector lB_ObjectSelector = this;
 		int num;
 		if (!this.GameLogic.help && this.GameLogic.showGUI)
 		{
@@ -61,13 +60,10 @@ public class LB_ObjectSelector: MonoBehaviour
 					if (!this.GameLogic.mySelectedItem)
 					{
 						this.tempWP.gameObject.active = true;
-						float num2 = 1f;
 						Vector3 vector = this.tempWP.position;
-						float num3;
-						vector.y = (num3 = num2);
-						Vector3 vector3;
-						this.tempWP.position = (vector3 = vector);
-						num = lB_ObjectSelector.checkIntersecting();
+						vector.y = 1f;
+						this.tempWP.position = vector;
+						num = this.checkIntersecting();
 						if (num > -1)
 						{
 							Vector3 vector6 = this.transform.position;
@@ -92,12 +88,9 @@ public class LB_ObjectSelector: MonoBehaviour
 					{
 						mapElement mapElement = (mapElement) this.GameLogic.mySelectedItem.GetComponent("mapElement");
 						int num4 = mapElement.myNum;
-						float num5 = this.GameLogic.mySelectedItem.transform.localEulerAngles.y + 45f;
 						Vector3 vector7 = this.GameLogic.mySelectedItem.transform.localEulerAngles;
-						float num6;
-						vector7.y = (num6 = num5);
-						Vector3 vector9;
-						this.GameLogic.mySelectedItem.transform.localEulerAngles = (vector9 = vector7);
+						vector7.y = this.GameLogic.mySelectedItem.transform.localEulerAngles.y + 45f;
+						this.GameLogic.mySelectedItem.transform.localEulerAngles = vector7;
 						mapItem mapItem = (mapItem) RuntimeServices.Coerce(this.GameLogic.mapElements[num4 - 1], typeof(mapItem));
 						mapItem.mRotation = (int) this.GameLogic.mySelectedItem.transform.localEulerAngles.y;
 						this.GameLogic.mapElements[num4 - 1] = mapItem;
@@ -126,43 +119,30 @@ public class LB_ObjectSelector: MonoBehaviour
 							}
 						}
 					}
-					LB_ObjectSelector lB_ObjectSelector2 = this;
-					if (lB_ObjectSelector2.CanSpawn(Mathf.Round(Input.mousePosition.x / this.grid) * this.grid, Mathf.Round(Input.mousePosition.y / this.grid) * this.grid))
+					if (this.CanSpawn(Mathf.Round(Input.mousePosition.x / this.grid) * this.grid, Mathf.Round(Input.mousePosition.y / this.grid) * this.grid))
 					{
 						Vector3 vector10 = this.transform.position;
 						vector10.x = Mathf.Round(vector10.x / this.grid) * this.grid;
 						vector10.z = Mathf.Round(vector10.z / this.grid) * this.grid;
-						float x = vector10.x;
 						Vector3 position = this.GameLogic.mySelectedItem.position;
-						float num7;
-						position.x = (num7 = x);
-						Vector3 vector12;
-						this.GameLogic.mySelectedItem.position = (vector12 = position);
-						float z = vector10.z;
+						position.x = vector10.x;
+						this.GameLogic.mySelectedItem.position = position;
 						Vector3 position2 = this.GameLogic.mySelectedItem.position;
-						float num8;
-						position2.z = (num8 = z);
-						Vector3 vector14;
-						this.GameLogic.mySelectedItem.position = (vector14 = position2);
+						position2.z = vector10.z;
+						this.GameLogic.mySelectedItem.position = position2;
 						if (this.GameLogic.mySelectedItem.name.IndexOf("WayPoint") > -1)
 						{
-							float num9 = 1f;
 							Vector3 position3 = this.GameLogic.mySelectedItem.position;
-							float num10;
-							position3.y = (num10 = num9);
-							Vector3 vector17;
-							this.GameLogic.mySelectedItem.position = (vector17 = position3);
+							position3.y = 1f;
+							this.GameLogic.mySelectedItem.position = position3;
 							Waypoint waypoint2 = (Waypoint) this.GameLogic.mySelectedItem.GetComponent("Waypoint");
 							this.GameLogic.wayPoints[checked(waypoint2.myNum - 1)] = this.GameLogic.mySelectedItem.position;
 						}
 						else
 						{
-							float y = 0f;
 							Vector3 position4 = this.GameLogic.mySelectedItem.position;
-							float num11;
-							position4.y = (num11 = y);
-							Vector3 vector18;
-							this.GameLogic.mySelectedItem.position = (vector18 = position4);
+							position4.y = 0f;
+							this.GameLogic.mySelectedItem.position = position4;
 						}
 					}
 				}
@@ -197,19 +177,19 @@ public class LB_ObjectSelector: MonoBehaviour
 					vector19.x = Mathf.Round(vector19.x / this.grid) * this.grid;
 					vector19.z = Mathf.Round(vector19.z / this.grid) * this.grid;
 					this.transform.position = vector19;
-					if (lB_ObjectSelector.CanSpawn(vector19.x, vector19.z))
+					if (this.CanSpawn(vector19.x, vector19.z))
 					{
 						if (this.GameLogic.myNewItem.name == "WayPoint")
 						{
 							if (Input.GetMouseButtonUp(0))
 							{
-								lB_ObjectSelector.SpawnNewWP(vector19.x, vector19.z);
+								this.SpawnNewWP(vector19.x, vector19.z);
 								this.GameLogic.drawWP();
 							}
 						}
 						else if (Input.GetMouseButtonDown(0))
 						{
-							lB_ObjectSelector.SpawnNewItem(vector19.x, vector19.z);
+							this.SpawnNewItem(vector19.x, vector19.z);
 						}
 					}
 				}
@@ -234,14 +214,10 @@ public class LB_ObjectSelector: MonoBehaviour
 		bool result = true;
 		bool flag = false;
 		Vector3 vector = this.selectionGood.position;
-		float y2 = 0.1f;
-		float num;
-		vector.y = (num = y2);
-		Vector3 vector2;
-		this.selectionGood.position = (vector2 = vector);
+		vector.y = 0.1f;
+		this.selectionGood.position = vector;
 		this.selectionBad.position = (this.newradius.position = (this.tempWP.position = this.selectionGood.position));
-		float num2 = 3f;
-		Collider[] array = Physics.OverlapSphere(this.selectionGood.position, num2);
+		Collider[] array = Physics.OverlapSphere(this.selectionGood.position, 3f);
 		if (array.Length > 0)
 		{
 			for (int i = 0; i < array.Length; i = checked(i + 1))
@@ -325,11 +301,8 @@ public class LB_ObjectSelector: MonoBehaviour
 	{
 		int result = -1;
 		Vector3 vector = this.selectionGood.position;
-		float y = 0.5f;
-		float num;
-		vector.y = (num = y);
-		Vector3 vector2;
-		this.selectionGood.position = (vector2 = vector);
+		vector.y = 0.5f;
+		this.selectionGood.position = vector;
 		for (int num2 = 0; num2 < checked(this.GameLogic.wayPoints.Count - 1); num2 = checked(num2 + 1))
 		{
 			if (result < 0)
@@ -362,7 +335,7 @@ public class LB_ObjectSelector: MonoBehaviour
 						{
 							float num4 = Vector3.Distance(this.selectionGood.position, (Vector3) this.GameLogic.wayPoints[num2]);
 							float num5 = Vector3.Distance(this.selectionGood.position, (Vector3) this.GameLogic.wayPoints[checked(num2 + 1)]);
-							if ((double) num4 > 5.0 && (double) num5 > 5.0)
+							if (num4 > 5f && num5 > 5f)
 							{
 								return num2;
 							}
