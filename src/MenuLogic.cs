@@ -68,17 +68,17 @@ public class MenuLogic : MonoBehaviour
 
 	public void showLevel()
 	{
-		LevelDetails mL = (LevelDetails)Boo.Lang.Runtime.RuntimeServices.Coerce(GameManager.s3Levels[selectedLevel], typeof(LevelDetails));
+		LevelDetails mL = (LevelDetails)GameManager.s3Levels[selectedLevel];
 		board.swapMaterial(mL.lColor);
-		if ((bool)roadElementParent)
+		if (roadElementParent)
 		{
 			UnityEngine.Object.Destroy(roadElementParent.gameObject);
 		}
-		if ((bool)roadElementParentC)
+		if (roadElementParentC)
 		{
 			UnityEngine.Object.Destroy(roadElementParentC.gameObject);
 		}
-		if ((bool)mapElementParent)
+		if (mapElementParent)
 		{
 			UnityEngine.Object.Destroy(mapElementParent.gameObject);
 		}
@@ -137,7 +137,7 @@ public class MenuLogic : MonoBehaviour
 						UnityEngine.Object.Destroy(transform.GetComponent("mapElement"));
 						UnityEngine.Object.Destroy(transform.transform.Find("placementBad").gameObject);
 						UnityEngine.Object.Destroy(transform.transform.Find("placementGood").gameObject);
-						UnityEngine.Object.Destroy((UnityEngine.Object)Boo.Lang.Runtime.RuntimeServices.Coerce(transform.collider, typeof(UnityEngine.Object)));
+						UnityEngine.Object.Destroy(transform.collider);
 						int num4 = UnityBuiltins.parseInt(array2[2]);
 						Vector3 localEulerAngles = transform.transform.localEulerAngles;
 						localEulerAngles.y = num4;
@@ -170,11 +170,11 @@ public class MenuLogic : MonoBehaviour
 			Vector3 position2 = transform2.transform.position;
 			position2.y = num6;
 			transform2.transform.position = position2;
-			UnityEngine.Object.Destroy((UnityEngine.Object)Boo.Lang.Runtime.RuntimeServices.Coerce(transform2.collider, typeof(UnityEngine.Object)));
+			UnityEngine.Object.Destroy(transform2.collider);
 			transform2.parent = roadElementParent;
 			float num7 = Vector3.Distance((Vector3)wayPoints[l], (Vector3)wayPoints[checked(l + 1)]) / 10f;
 			Transform transform3 = (Transform)UnityEngine.Object.Instantiate(Gravel_Road_Straight, (Vector3)wayPoints[l], Quaternion.identity);
-			UnityEngine.Object.Destroy((UnityEngine.Object)Boo.Lang.Runtime.RuntimeServices.Coerce(transform3.collider, typeof(UnityEngine.Object)));
+			UnityEngine.Object.Destroy(transform3.collider);
 			float num8 = num5;
 			Vector3 position3 = transform3.transform.position;
 			position3.y = num8;
