@@ -66,8 +66,8 @@ public class MenuLogic : MonoBehaviour
 
 	public void showLevel()
 	{
-		LevelDetails mL = (LevelDetails)GameManager.s3Levels[selectedLevel];
-		board.swapMaterial(mL.lColor);
+		LevelDetails level = (LevelDetails)GameManager.s3Levels[selectedLevel];
+		board.swapMaterial(level.lColor);
 		if (roadElementParent)
 		{
 			UnityEngine.Object.Destroy(roadElementParent.gameObject);
@@ -83,17 +83,17 @@ public class MenuLogic : MonoBehaviour
 		roadElementParent = (Transform)UnityEngine.Object.Instantiate(roadE, Vector3.zero, Quaternion.identity);
 		roadElementParentC = (Transform)UnityEngine.Object.Instantiate(roadE, Vector3.zero, Quaternion.identity);
 		mapElementParent = (Transform)UnityEngine.Object.Instantiate(mapE, Vector3.zero, Quaternion.identity);
-		if (Extensions.get_length(mL.lWaypoints) > 0)
+		if (Extensions.get_length(level.lWaypoints) > 0)
 		{
-			wp = mL.lWaypoints.Split('|');
+			wp = level.lWaypoints.Split('|');
 		}
 		else
 		{
 			wp = new string[1] { "" };
 		}
-		if (Extensions.get_length(mL.lMapElements) > 0)
+		if (Extensions.get_length(level.lMapElements) > 0)
 		{
-			mp = mL.lMapElements.Split('|');
+			mp = level.lMapElements.Split('|');
 		}
 		else
 		{
@@ -103,37 +103,37 @@ public class MenuLogic : MonoBehaviour
 		{
 			for (int i = 0; i < mp.Length; i = checked(i + 1))
 			{
-				string[] array2 = mp[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(mp, i)].Split(',');
-				if (array2.Length != 4)
+				string[] fields = mp[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(mp, i)].Split(',');
+				if (fields.Length != 4)
 				{
 					continue;
 				}
-				if (array2.Length == 4)
+				if (fields.Length == 4)
 				{
-					string text = array2[array2.Length - 1].Substring(checked(Extensions.get_length(array2[3]) - 1), 1);
-					if (Convert.ToInt32(text[0]) == 13)
+					string lastChar = fields[fields.Length - 1].Substring(checked(Extensions.get_length(fields[3]) - 1), 1);
+					if (Convert.ToInt32(lastChar[0]) == 13)
 					{
-						array2[array2.Length - 1] = array2[array2.Length - 1].Substring(0, checked(Extensions.get_length(array2[array2.Length - 1]) - 1));
+						fields[fields.Length - 1] = fields[fields.Length - 1].Substring(0, checked(Extensions.get_length(fields[fields.Length - 1]) - 1));
 					}
 					for (int j = 0; j < style1_objects.Length; j = checked(j + 1))
 					{
-						string text2 = array2[array2.Length - 1];
-						if (!(text2 == style1_objects[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(style1_objects, j)].name))
+						string elementName = fields[fields.Length - 1];
+						if (!(elementName == style1_objects[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(style1_objects, j)].name))
 						{
 							continue;
 						}
-						Vector3 position = new Vector3(UnityBuiltins.parseFloat(array2[0]), 0f, UnityBuiltins.parseFloat(array2[1]));
-						Transform transform = (Transform)UnityEngine.Object.Instantiate(style1_objects[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(style1_objects, j)], position, Quaternion.identity);
-						transform.transform.Find("placementBad").renderer.enabled = false;
-						transform.transform.Find("placementGood").renderer.enabled = false;
-						UnityEngine.Object.Destroy(transform.GetComponent("mapElement"));
-						UnityEngine.Object.Destroy(transform.transform.Find("placementBad").gameObject);
-						UnityEngine.Object.Destroy(transform.transform.Find("placementGood").gameObject);
-						UnityEngine.Object.Destroy(transform.collider);
-						Vector3 localEulerAngles = transform.transform.localEulerAngles;
-						localEulerAngles.y = UnityBuiltins.parseInt(array2[2]);
-						transform.transform.localEulerAngles = localEulerAngles;
-						transform.parent = mapElementParent;
+						Vector3 position = new Vector3(UnityBuiltins.parseFloat(fields[0]), 0f, UnityBuiltins.parseFloat(fields[1]));
+						Transform element = (Transform)UnityEngine.Object.Instantiate(style1_objects[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(style1_objects, j)], position, Quaternion.identity);
+						element.transform.Find("placementBad").renderer.enabled = false;
+						element.transform.Find("placementGood").renderer.enabled = false;
+						UnityEngine.Object.Destroy(element.GetComponent("mapElement"));
+						UnityEngine.Object.Destroy(element.transform.Find("placementBad").gameObject);
+						UnityEngine.Object.Destroy(element.transform.Find("placementGood").gameObject);
+						UnityEngine.Object.Destroy(element.collider);
+						Vector3 localEulerAngles = element.transform.localEulerAngles;
+						localEulerAngles.y = UnityBuiltins.parseInt(fields[2]);
+						element.transform.localEulerAngles = localEulerAngles;
+						element.parent = mapElementParent;
 						break;
 					}
 				}
@@ -144,50 +144,50 @@ public class MenuLogic : MonoBehaviour
 			wayPoints.Clear();
 			for (int k = 0; k < wp.Length; k = checked(k + 1))
 			{
-				string[] array6 = wp[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(wp, k)].Split(',');
-				if (array6.Length == 2)
+				string[] coords = wp[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(wp, k)].Split(',');
+				if (coords.Length == 2)
 				{
-					Vector3 item = new Vector3(UnityBuiltins.parseFloat(array6[0]), 1f, UnityBuiltins.parseFloat(array6[1]));
+					Vector3 item = new Vector3(UnityBuiltins.parseFloat(coords[0]), 1f, UnityBuiltins.parseFloat(coords[1]));
 					wayPoints.Add(item);
 				}
 			}
 		}
-		float num5 = 0.001f;
+		float roadHeight = 0.001f;
 		for (int l = 0; l < checked(wayPoints.Count - 1); l = checked(l + 1))
 		{
-			Transform transform2 = (Transform)UnityEngine.Object.Instantiate(Gravel_Road_Circle, (Vector3)wayPoints[l], Quaternion.identity);
-			Vector3 position2 = transform2.transform.position;
+			Transform joint = (Transform)UnityEngine.Object.Instantiate(Gravel_Road_Circle, (Vector3)wayPoints[l], Quaternion.identity);
+			Vector3 position2 = joint.transform.position;
 			position2.y = 0.02f;
-			transform2.transform.position = position2;
-			UnityEngine.Object.Destroy(transform2.collider);
-			transform2.parent = roadElementParent;
-			float num7 = Vector3.Distance((Vector3)wayPoints[l], (Vector3)wayPoints[checked(l + 1)]) / 10f;
-			Transform transform3 = (Transform)UnityEngine.Object.Instantiate(Gravel_Road_Straight, (Vector3)wayPoints[l], Quaternion.identity);
-			UnityEngine.Object.Destroy(transform3.collider);
-			Vector3 position3 = transform3.transform.position;
-			position3.y = num5;
-			transform3.transform.position = position3;
-			Vector3 localScale = transform3.transform.localScale;
-			localScale.z = num7 * 0.314f;
-			transform3.transform.localScale = localScale;
-			Vector3 vector = (Vector3)wayPoints[checked(l + 1)];
-			vector.y = 0.01f;
-			transform3.transform.LookAt(vector);
-			num5 += 0.0005f;
-			transform3.parent = roadElementParentC;
+			joint.transform.position = position2;
+			UnityEngine.Object.Destroy(joint.collider);
+			joint.parent = roadElementParent;
+			float segmentLength = Vector3.Distance((Vector3)wayPoints[l], (Vector3)wayPoints[checked(l + 1)]) / 10f;
+			Transform road = (Transform)UnityEngine.Object.Instantiate(Gravel_Road_Straight, (Vector3)wayPoints[l], Quaternion.identity);
+			UnityEngine.Object.Destroy(road.collider);
+			Vector3 position3 = road.transform.position;
+			position3.y = roadHeight;
+			road.transform.position = position3;
+			Vector3 localScale = road.transform.localScale;
+			localScale.z = segmentLength * 0.314f;
+			road.transform.localScale = localScale;
+			Vector3 nextPoint = (Vector3)wayPoints[checked(l + 1)];
+			nextPoint.y = 0.01f;
+			road.transform.LookAt(nextPoint);
+			roadHeight += 0.0005f;
+			road.parent = roadElementParentC;
 		}
-		Transform transform4 = (Transform)UnityEngine.Object.Instantiate(cpu, (Vector3)wayPoints[checked(wayPoints.Count - 1)], Quaternion.identity);
-		UnityRuntimeServices.Invoke(transform4.transform, "LookAt", new object[1] { wayPoints[checked(wayPoints.Count - 2)] }, typeof(MonoBehaviour));
-		Vector3 localEulerAngles2 = transform4.transform.localEulerAngles;
+		Transform cpuInstance = (Transform)UnityEngine.Object.Instantiate(cpu, (Vector3)wayPoints[checked(wayPoints.Count - 1)], Quaternion.identity);
+		UnityRuntimeServices.Invoke(cpuInstance.transform, "LookAt", new object[1] { wayPoints[checked(wayPoints.Count - 2)] }, typeof(MonoBehaviour));
+		Vector3 localEulerAngles2 = cpuInstance.transform.localEulerAngles;
 		localEulerAngles2.x = 0;
-		transform4.transform.localEulerAngles = localEulerAngles2;
-		transform4.parent = mapElementParent;
-		Transform transform5 = (Transform)UnityEngine.Object.Instantiate(bluetooth, (Vector3)wayPoints[0], Quaternion.identity);
-		UnityRuntimeServices.Invoke(transform5.transform, "LookAt", new object[1] { wayPoints[1] }, typeof(MonoBehaviour));
-		Vector3 localEulerAngles3 = transform5.transform.localEulerAngles;
+		cpuInstance.transform.localEulerAngles = localEulerAngles2;
+		cpuInstance.parent = mapElementParent;
+		Transform bluetoothInstance = (Transform)UnityEngine.Object.Instantiate(bluetooth, (Vector3)wayPoints[0], Quaternion.identity);
+		UnityRuntimeServices.Invoke(bluetoothInstance.transform, "LookAt", new object[1] { wayPoints[1] }, typeof(MonoBehaviour));
+		Vector3 localEulerAngles3 = bluetoothInstance.transform.localEulerAngles;
 		localEulerAngles3.x = 0;
-		transform5.transform.localEulerAngles = localEulerAngles3;
-		transform5.parent = mapElementParent;
+		bluetoothInstance.transform.localEulerAngles = localEulerAngles3;
+		bluetoothInstance.parent = mapElementParent;
 		((boundsMaker)roadElementParentC.GetComponent("boundsMaker")).makeBounds();
 		if (GameManager.camBounds < 30)
 		{
