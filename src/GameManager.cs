@@ -298,9 +298,9 @@ public class GameManager: MonoBehaviour{
 				if(www3.progress==1 && www3.error==null){
 					fileIO.wwwload(www3.data, myLevels);
 					if(myLevels=="no")
-						whiteloaderbarlength=(400*(float.Parse((i+1)+"")/float.Parse(onlineLevelNum+"")));
+						whiteloaderbarlength=(400*((float)(i+1)/onlineLevelNum));
 					else if(myLevels=="yes")
-						whiteloaderbarlength=(400*(float.Parse((i+1)+"")/float.Parse(myLevelNum+"")));
+						whiteloaderbarlength=(400*((float)(i+1)/myLevelNum));
 				}
 				else{
 					loadinglevelsstatus = "Error LOADING LEVEL "+(i+1)+" - SKIPPING";
