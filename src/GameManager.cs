@@ -248,23 +248,23 @@ public class GameManager: MonoBehaviour{
 		int levels=0;
 		int myLevelNum=0;
 		
-		string url4 = "http://games.example/circuitdefenders/levels/getlevelcount_15.asp";
-		WWWForm form4 = new WWWForm();
-		form4.AddField("userid", PlayerPrefs.GetString("userid"));
-		form4.AddField("mine", myLevels);
-		form4.AddField("levelversion", levelversion);
-		WWW www3 = new WWW(url4, form4);		
+		string countUrl = "http://games.example/circuitdefenders/levels/getlevelcount_15.asp";
+		WWWForm countForm = new WWWForm();
+		countForm.AddField("userid", PlayerPrefs.GetString("userid"));
+		countForm.AddField("mine", myLevels);
+		countForm.AddField("levelversion", levelversion);
+		WWW www = new WWW(countUrl, countForm);		
 		
-		while((www3.progress<1.0f)&&(timeout<5.0f)){
+		while((www.progress<1.0f)&&(timeout<5.0f)){
 			timeout+=Time.deltaTime;
 			yield return 0;
 		}
-		if(www3.error!=null || www3.progress<1){
+		if(www.error!=null || www.progress<1){
 			loadinglevelsstatus = "ERROR ACCESSING QUAMELIN GAME SERVER - SKIPPING LEVEL LOAD";
 			yield return new WaitForSeconds(1);
 		}
 		else{
-			if(www3.data != null && int.TryParse(www3.data, out levels)){
+			if(www.data != null && int.TryParse(www.data, out levels)){
 				if(myLevels=="no"){
 					onlineLevelNum = levels;
 					loadinglevelsstatus = ("FOUND "+levels)+" USER LEVELS";
@@ -289,14 +289,14 @@ public class GameManager: MonoBehaviour{
 				form.AddField("mine", myLevels);
 				form.AddField("levelversion", levelversion);
 				form.AddField("level_num", i+1);
-				www3 = new WWW(url, form);
+				www = new WWW(url, form);
 				timeout=0.0f;
-				while(!www3.isDone&&(timeout<6.0f)){
+				while(!www.isDone&&(timeout<6.0f)){
 					timeout+=Time.deltaTime;
 					yield return 0;
 				}
-				if(www3.progress==1 && www3.error==null){
-					fileIO.wwwload(www3.data, myLevels);
+				if(www.progress==1 && www.error==null){
+					fileIO.wwwload(www.data, myLevels);
 					if(myLevels=="no")
 						whiteloaderbarlength=(400*((float)(i+1)/onlineLevelNum));
 					else if(myLevels=="yes")
@@ -318,9 +318,9 @@ public class GameManager: MonoBehaviour{
 		form.AddField("levelid", lvl);
 		form.AddField("action", action);
 		form.AddField("userid", PlayerPrefs.GetString("userid"));		
-		WWW www3 = new WWW(url,form);
-		yield return www3;
-		if(www3.error==null){
+		WWW www = new WWW(url,form);
+		yield return www;
+		if(www.error==null){
 			s3Levels.RemoveAt(levelToPlay);
 			if(levelToPlay>0) levelToPlay-=1;
 		}
@@ -332,9 +332,9 @@ public class GameManager: MonoBehaviour{
 		form.AddField("levelid", lvl);
 		form.AddField("action", action);
 		form.AddField("userid", PlayerPrefs.GetString("userid"));
-		WWW www3 = new WWW(url,form);
-		yield return www3;
-		if(www3.error==null){
+		WWW www = new WWW(url,form);
+		yield return www;
+		if(www.error==null){
 			LevelDetails ld = (LevelDetails)s3Levels[s3levelid];
 			if(action=="minus") ld.lUploaded=0;
 			else if(action=="plus") ld.lUploaded=1;
@@ -409,10 +409,10 @@ public class GameManager: MonoBehaviour{
 	}	
 	
 	public IEnumerator getIP(){
-		WWW stats = new WWW("http://games.example/circuitdefenders/getIP.asp");
-		yield return stats;
-		if(stats.error==null){
-			myIP = stats.data.ToString();
+		WWW www = new WWW("http://games.example/circuitdefenders/getIP.asp");
+		yield return www;
+		if(www.error==null){
+			myIP = www.data.ToString();
 		}
 		else{
 			myIP = "webplayer";
