@@ -412,7 +412,7 @@ public class GameManager: MonoBehaviour{
 		WWW www = new WWW("http://games.example/circuitdefenders/getIP.asp");
 		yield return www;
 		if(www.error==null){
-			myIP = www.data.ToString();
+			myIP = www.data;
 		}
 		else{
 			myIP = "webplayer";
