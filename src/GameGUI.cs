@@ -341,7 +341,7 @@ public class GameGUI : MonoBehaviour
                 Time.timeScale = this.GameLogic.gameTimeMultiplyer;
                 if (this.dontShowRank)
                 {
-                    GameManager.opt_skiprank = false;
+                    GameManager.opt_showrank = false;
                     PlayerPrefs.SetInt("opt_firstPlay", !GameManager.opt_firstPlay ? 0 : 1);
                 }
             }

@@ -467,7 +467,7 @@ public class GameLogic : MonoBehaviour {
 		amZooming = false; // stop zoom
 		gameVO.playVO("promoted");
 		
-		if (GameManager.opt_skiprank == true) {
+		if (GameManager.opt_showrank == true) {
          	gameStage = true;
          	Time.timeScale = 0; // pause
 		}

@@ -44,7 +44,7 @@ public class GameManager: MonoBehaviour{
 	public static bool opt_passthrough_towers=true;
 	public static bool opt_visualfx=true;
 	public static bool opt_savescore=true;
-	public static bool opt_skiprank=false;
+	public static bool opt_showrank=false;
 	public static bool opt_lowspec=false;
 
 	public static bool opt_loaduserlevels = true;
@@ -126,7 +126,7 @@ public class GameManager: MonoBehaviour{
 			opt_fps=(PlayerPrefs.GetInt("opt_fps",1)==0?false:true);
 			opt_visualfx=(PlayerPrefs.GetInt("opt_visualfx",1)==0?false:true);
 			opt_savescore=(PlayerPrefs.GetInt("opt_savescore",1)==0?false:true);
-			opt_skiprank=(PlayerPrefs.GetInt("opt_skiprank",0)==0?false:true);
+			opt_showrank=(PlayerPrefs.GetInt("opt_skiprank",0)==0?false:true);
 			opt_lowspec=(PlayerPrefs.GetInt("opt_lowspec",0)==0?false:true);
 			opt_loaduserlevels=(PlayerPrefs.GetInt("opt_loaduserlevels",1)==0?false:true);
 			opt_filterHS=(PlayerPrefs.GetInt("opt_filterHS",0)==0?false:true);

@@ -322,7 +322,7 @@ public class MenuGUI : MonoBehaviour
 							GameManager.opt_low_spec=GUILayout.Toggle(GameManager.opt_low_spec,"Support Old Hardware (eMac/P4)","D_TOGGLE",GUILayout.Width(170));
 							
 							GameManager.opt_firstPlay=GUILayout.Toggle(GameManager.opt_firstPlay,"Show First Play Instructions Each Launch","D_TOGGLE",GUILayout.Width(170));
-							GameManager.opt_skiprank=GUILayout.Toggle(GameManager.opt_skiprank,"Show Rank Change Screen [will pause game each time]","D_TOGGLE",GUILayout.Width(170));
+							GameManager.opt_showrank=GUILayout.Toggle(GameManager.opt_showrank,"Show Rank Change Screen [will pause game each time]","D_TOGGLE",GUILayout.Width(170));
 							
 							GUILayout.EndVertical();
 							
@@ -344,7 +344,7 @@ public class MenuGUI : MonoBehaviour
 							GUILayout.BeginHorizontal();
 							GUILayout.FlexibleSpace();
 							if(GUILayout.Button("Save and Close", GUILayout.Width(150), GUILayout.Height(24))){
-								PlayerPrefs.SetInt ("opt_skiprank",(GameManager.opt_skiprank == false)?0:1);
+								PlayerPrefs.SetInt ("opt_skiprank",(GameManager.opt_showrank == false)?0:1);
 								PlayerPrefs.SetInt ("opt_voiceover",(GameManager.opt_voiceover == false)?0:1);
 								PlayerPrefs.SetInt ("opt_loaduserlevels",(GameManager.opt_loaduserlevels == false)?0:1);
 								PlayerPrefs.SetInt ("opt_visualfx",(GameManager.opt_visualfx == false)?0:1);
