@@ -36,7 +36,7 @@ public class FighterLogic : MonoBehaviour
 
 	public void Start()
 	{
-		if ((bool)GameObject.Find("_GameLogic"))
+		if (GameObject.Find("_GameLogic"))
 		{
 			GameLogic = (GameLogic)GameObject.Find("_GameLogic").GetComponent("GameLogic");
 			myY = rigidbody.position.y;
@@ -45,43 +45,39 @@ public class FighterLogic : MonoBehaviour
 
 	public void FixedUpdate()
 	{
-		FighterLogic fighterLogic = this;
-		if ((bool)GameLogic)
+		if (GameLogic)
 		{
 			flyingtime += Time.deltaTime;
 			if (flyingtime > 13f)
 			{
 				UnityEngine.Object.Destroy(gameObject);
 			}
-			if ((bool)myTarget)
+			if (myTarget)
 			{
-				Vector3 position = myTarget.transform.position;
-				position.y = myY;
-				Vector3 vector = position - rigidbody.position;
-				transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(vector), Time.deltaTime);
-				rigidbody.velocity = transform.forward * (float)20;
-				float y = myY;
-				Vector3 position2 = rigidbody.position;
-				float num = (position2.y = y);
-				Vector3 vector2 = (rigidbody.position = position2);
+				Vector3 targetPos = myTarget.transform.position;
+				targetPos.y = myY;
+				transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(targetPos - rigidbody.position), Time.deltaTime);
+				rigidbody.velocity = transform.forward * 20;
+				Vector3 flightPos = rigidbody.position;
+				flightPos.y = myY;
+				rigidbody.position = flightPos;
 				if (!goingHome)
 				{
-					if (Vector3.Distance(rigidbody.position, position) < 35f)
+					if (Vector3.Distance(rigidbody.position, targetPos) < 35f)
 					{
-						Transform[] array = shootFrom;
-						Transform transform = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, 3))];
-						Vector3 position3 = myTarget.position;
+						Transform muzzle = shootFrom[UnityEngine.Random.Range(0, 3)];
+						Vector3 aimPos = myTarget.position;
 						if (myTarget.gameObject.tag == "enemy")
 						{
-							position3.y = position3.y + 1f;
+							aimPos.y = aimPos.y + 1f;
 						}
-						Vector3 vector3 = position3 - transform.position;
-						UnityEngine.Object.Instantiate(myMBlast, transform.position, transform.rotation);
-						Transform transform2 = (Transform)UnityEngine.Object.Instantiate(myProjectile, transform.position, Quaternion.LookRotation(vector3));
-						FighterBulletLogic fighterBulletLogic = (FighterBulletLogic)transform2.gameObject.GetComponent("FighterBulletLogic");
-						fighterBulletLogic.myDamage = checked(fighterBulletLogic.myDamage + fighterLogic.GameLogic.waveNum * 2);
-						Physics.IgnoreCollision((Collider)Boo.Lang.Runtime.RuntimeServices.Coerce(transform2.collider, typeof(Collider)), (Collider)Boo.Lang.Runtime.RuntimeServices.Coerce(collider, typeof(Collider)));
-						if ((bool)myShootAudio && GameManager.instance.can_sfx())
+						Vector3 aimDir = aimPos - muzzle.position;
+						UnityEngine.Object.Instantiate(myMBlast, muzzle.position, muzzle.rotation);
+						Transform newBullet = (Transform)UnityEngine.Object.Instantiate(myProjectile, muzzle.position, Quaternion.LookRotation(aimDir));
+						FighterBulletLogic fighterBulletLogic = (FighterBulletLogic)newBullet.gameObject.GetComponent("FighterBulletLogic");
+						fighterBulletLogic.myDamage = checked(fighterBulletLogic.myDamage + GameLogic.waveNum * 2);
+						Physics.IgnoreCollision(newBullet.collider, collider);
+						if (myShootAudio && GameManager.instance.can_sfx())
 						{
 							audio.clip = myShootAudio;
 							audio.Play();
@@ -95,11 +91,11 @@ public class FighterLogic : MonoBehaviour
 			}
 			else if (flyingtime < 3f)
 			{
-				fighterLogic.findTargets();
+				findTargets();
 			}
 			else
 			{
-				fighterLogic.findWayHome();
+				findWayHome();
 			}
 		}
 	}
@@ -108,16 +104,16 @@ public class FighterLogic : MonoBehaviour
 	{
 		Vector3 position = rigidbody.position;
 		position.y = 0.5f;
-		Collider[] array = Physics.OverlapSphere(position, (float)60, targetMask.value);
-		if (array.Length > 0)
+		Collider[] targets = Physics.OverlapSphere(position, 60, targetMask.value);
+		if (targets.Length > 0)
 		{
-			if (myFighterNum < checked(Extensions.get_length(array) - 1))
+			if (myFighterNum < checked(targets.Length - 1))
 			{
-				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(myFighterNum, Extensions.get_length(array)))].transform;
+				myTarget = targets[UnityEngine.Random.Range(myFighterNum, targets.Length)].transform;
 			}
 			else
 			{
-				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range(0, Extensions.get_length(array)))].transform;
+				myTarget = targets[UnityEngine.Random.Range(0, targets.Length)].transform;
 			}
 			canShoot = true;
 			haveHadTarget = true;
@@ -128,11 +124,11 @@ public class FighterLogic : MonoBehaviour
 	{
 		if (!goingHome)
 		{
-			GameObject[] array = GameObject.FindGameObjectsWithTag("fighterLaunch");
-			if (array.Length > 0)
+			GameObject[] launchers = GameObject.FindGameObjectsWithTag("fighterLaunch");
+			if (launchers.Length > 0)
 			{
-				myTarget = array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(array, UnityEngine.Random.Range((myFighterNum < checked(array.Length - 1)) ? myFighterNum : 0, array.Length))].transform;
-				if ((bool)myTarget)
+				myTarget = launchers[UnityEngine.Random.Range((myFighterNum < checked(launchers.Length - 1)) ? myFighterNum : 0, launchers.Length)].transform;
+				if (myTarget)
 				{
 					goingHome = true;
 				}
@@ -142,7 +138,7 @@ public class FighterLogic : MonoBehaviour
 
 	public void OnCollisionEnter(Collision collision)
 	{
-		if ((bool)myExplosion)
+		if (myExplosion)
 		{
 			UnityEngine.Object.Instantiate(myExplosion, transform.position, Quaternion.identity);
 		}
