@@ -33,12 +33,12 @@ public class FighterBulletLogic : MonoBehaviour
 
 	public void OnCollisionEnter(Collision collision)
 	{
-		if ((bool)myExplosion)
+		if (myExplosion)
 		{
 			UnityEngine.Object.Instantiate(myExplosion, transform.position, Quaternion.identity);
 		}
 		EnemyLogic enemyLogic = (EnemyLogic)collision.gameObject.GetComponent("EnemyLogic");
-		if ((bool)enemyLogic)
+		if (enemyLogic)
 		{
 			enemyLogic.StartCoroutine_Auto(enemyLogic.ApplyDamageFromFighter(myDamage));
 		}

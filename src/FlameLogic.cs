@@ -33,9 +33,9 @@ public class FlameLogic : MonoBehaviour
 	public void FixedUpdate()
 	{
 		myLife += Time.deltaTime;
-		if ((bool)myTarget && (bool)myOwner)
+		if (myTarget && myOwner)
 		{
-			if ((bool)myAudio && !myOwner.gameObject.audio.isPlaying && GameManager.instance.can_sfx())
+			if (myAudio && !myOwner.gameObject.audio.isPlaying && GameManager.instance.can_sfx())
 			{
 				myOwner.gameObject.audio.clip = myAudio;
 				myOwner.gameObject.audio.Play();
@@ -43,7 +43,7 @@ public class FlameLogic : MonoBehaviour
 			myDistance = Vector3.Distance(myShootFrom.position, myTarget.position);
 			if (myLife > 2f || myDistance > myRadius)
 			{
-				if ((bool)base.gameObject.particleEmitter.emit)
+				if (base.gameObject.particleEmitter.emit)
 				{
 					base.gameObject.particleEmitter.emit = false;
 					myOwner.gameObject.audio.Stop();
@@ -53,19 +53,19 @@ public class FlameLogic : MonoBehaviour
 		}
 		else
 		{
-			if ((bool)base.gameObject.particleEmitter.emit)
+			if (base.gameObject.particleEmitter.emit)
 			{
 				base.gameObject.particleEmitter.emit = false;
-				if ((bool)myOwner)
+				if (myOwner)
 				{
 					myOwner.gameObject.audio.Stop();
 				}
 				UnityEngine.Object.Destroy(lightStart.gameObject);
 			}
 		}
-		if (!(base.particleEmitter.particleCount >= 1) && !(myLife <= 1f))
+		if (base.particleEmitter.particleCount < 1 && myLife > 1f)
 		{
-			if ((bool)myOwner)
+			if (myOwner)
 			{
 				myOwner.gameObject.audio.Stop();
 			}
@@ -78,7 +78,7 @@ public class FlameLogic : MonoBehaviour
 		if (other.tag == "enemy")
 		{
 			EnemyLogic enemyLogic = (EnemyLogic)other.gameObject.GetComponent("EnemyLogic");
-			enemyLogic.StartCoroutine_Auto(enemyLogic.ApplyDamage(checked((int)Mathf.Clamp(myDamage / 9f, 1f, (float)1000)), myOwner));
+			enemyLogic.StartCoroutine_Auto(enemyLogic.ApplyDamage(checked((int)Mathf.Clamp(myDamage / 9f, 1f, 1000)), myOwner));
 		}
 	}
 

@@ -26,7 +26,7 @@ public class HealthLogic : MonoBehaviour
 
 	public void Start()
 	{
-		if ((bool)myTarget)
+		if (myTarget)
 		{
 			myTposition = myTarget.position;
 			myTposition.y = myTposition.y + 2f;
@@ -40,9 +40,9 @@ public class HealthLogic : MonoBehaviour
 
 	public void FixedUpdate()
 	{
-		if ((bool)myTarget && (bool)myShootFrom)
+		if (myTarget && myShootFrom)
 		{
-			if (myLife < myLifeSpan && (bool)myOwner)
+			if (myLife < myLifeSpan && myOwner)
 			{
 				myLife += Time.deltaTime;
 			}

@@ -40,19 +40,19 @@ public class LaserLogic : MonoBehaviour
 
 	public void Start()
 	{
-		if ((bool)myTarget && (bool)myShootFrom)
+		if (myTarget && myShootFrom)
 		{
 			if (GameManager.gameDifficulty == 2)
 			{
 				Vector3 position = myTarget.position;
 				position.y = position.y + 2;
-				if (Physics.Linecast(myShootFrom.position, position, out hit) && (UnityEngine.Object)hit.transform.root != (UnityEngine.Object)myTarget)
+				if (Physics.Linecast(myShootFrom.position, position, out hit) && hit.transform.root != myTarget)
 				{
 					oktoshoot = false;
 					myTarget = null;
 				}
 			}
-			if ((bool)myTarget)
+			if (myTarget)
 			{
 				lr.SetVertexCount(2);
 				lightStart.position = myShootFrom.position;
@@ -64,21 +64,21 @@ public class LaserLogic : MonoBehaviour
 
 	public void FixedUpdate()
 	{
-		if ((bool)myTarget && (bool)myShootFrom)
+		if (myTarget && myShootFrom)
 		{
 			if (GameManager.gameDifficulty == 2)
 			{
 				Vector3 position = myTarget.position;
 				position.y = position.y + 2;
-				if (Physics.Linecast(myShootFrom.position, position, out hit) && (UnityEngine.Object)hit.transform.root != (UnityEngine.Object)myTarget)
+				if (Physics.Linecast(myShootFrom.position, position, out hit) && hit.transform.root != myTarget)
 				{
 					oktoshoot = false;
 				}
 			}
 			myDistance = Vector3.Distance(myShootFrom.position, myTarget.position);
-			if (myLife < myLifeSpan && myDistance < myRadius && (bool)enemy && oktoshoot)
+			if (myLife < myLifeSpan && myDistance < myRadius && enemy && oktoshoot)
 			{
-				if ((bool)myAudio && !myOwner.gameObject.audio.isPlaying && GameManager.instance.can_sfx())
+				if (myAudio && !myOwner.gameObject.audio.isPlaying && GameManager.instance.can_sfx())
 				{
 					myOwner.gameObject.audio.clip = myAudio;
 					myOwner.gameObject.audio.loop = true;
@@ -90,12 +90,12 @@ public class LaserLogic : MonoBehaviour
 				lr.SetPosition(1, position2);
 				lightStart.position = myShootFrom.position;
 				lightEnd.position = position2;
-				enemy.StartCoroutine_Auto(enemy.ApplyDamage(checked((int)Mathf.Clamp(myDamage / 15f, 1f, (float)1000)), myOwner));
+				enemy.StartCoroutine_Auto(enemy.ApplyDamage(checked((int)Mathf.Clamp(myDamage / 15f, 1f, 1000)), myOwner));
 				myLife += Time.deltaTime;
 			}
 			else
 			{
-				if ((bool)myOwner)
+				if (myOwner)
 				{
 					myOwner.gameObject.audio.Stop();
 					myOwner.gameObject.audio.loop = false;
@@ -105,7 +105,7 @@ public class LaserLogic : MonoBehaviour
 		}
 		else
 		{
-			if ((bool)myOwner)
+			if (myOwner)
 			{
 				myOwner.gameObject.audio.Stop();
 				myOwner.gameObject.audio.loop = false;
