@@ -85,11 +85,11 @@ public class LaserLogic : MonoBehaviour
 					myOwner.gameObject.audio.Play();
 				}
 				lr.SetPosition(0, myShootFrom.position);
-				Vector3 position2 = myTarget.position;
-				position2.y = position2.y + 1f;
-				lr.SetPosition(1, position2);
+				Vector3 beamEnd = myTarget.position;
+				beamEnd.y = beamEnd.y + 1f;
+				lr.SetPosition(1, beamEnd);
 				lightStart.position = myShootFrom.position;
-				lightEnd.position = position2;
+				lightEnd.position = beamEnd;
 				enemy.StartCoroutine_Auto(enemy.ApplyDamage(checked((int)Mathf.Clamp(myDamage / 15f, 1f, 1000)), myOwner));
 				myLife += Time.deltaTime;
 			}
