@@ -35,20 +35,18 @@ public class MissileLogic : MonoBehaviour
 		rigidbody.velocity = transform.forward * mySpeed;
 		if(GameManager.gameDifficulty < 2) //Easy / Medium
 		{
-			GameObject[]myTrap = GameObject.FindGameObjectsWithTag("tower").Concat(GameObject.FindGameObjectsWithTag("map_element")).ToArray();
+			GameObject[] obstacles = GameObject.FindGameObjectsWithTag("tower").Concat(GameObject.FindGameObjectsWithTag("map_element")).ToArray();
 			
-			for(int i=0; i < myTrap.Length; i++)
+			for(int i=0; i < obstacles.Length; i++)
 			{
-				if(myTrap[i].collider as Collider)
-				Physics.IgnoreCollision(myTrap[i].collider, collider);
+				if(obstacles[i].collider)
+				Physics.IgnoreCollision(obstacles[i].collider, collider);
 			}	
 		}
 	}
 	
 	public void FixedUpdate ()
 	{	
-		MissileLogic currentScript = this;
-		
 		if(rigidbody)
 		{
 			
@@ -56,25 +54,22 @@ public class MissileLogic : MonoBehaviour
 			{	
 				if(myTarget)
 				{
-					Vector3 tmpA = (Vector3) myTarget.position-transform.position;
+					Quaternion lookdir = Quaternion.LookRotation(myTarget.position-transform.position);
 					
-					Quaternion tmpB = Quaternion.LookRotation(tmpA);
-					
-					transform.rotation = Quaternion.Lerp( transform.rotation, tmpB,  Time.deltaTime * mySpeed * 0.25f );
+					transform.rotation = Quaternion.Lerp( transform.rotation, lookdir,  Time.deltaTime * mySpeed * 0.25f );
 				}
-				else if(!currentScript.obtainNewTarget())
+				else if(!obtainNewTarget())
 				{
 					//trata de chocar con algo si no consigue blanco
-					Quaternion tmpB = Quaternion.LookRotation(transform.forward);
-					transform.rotation = Quaternion.Lerp( transform.rotation, tmpB,  Time.deltaTime * mySpeed * 0.25f );
+					Quaternion lookdir = Quaternion.LookRotation(transform.forward);
+					transform.rotation = Quaternion.Lerp( transform.rotation, lookdir,  Time.deltaTime * mySpeed * 0.25f );
 				}
 				
 				rigidbody.velocity = transform.forward * mySpeed;
 				
-				float myHeight = 0.8f;
-				Vector3 tmp = rigidbody.position;
-				tmp.y = myHeight;
-				rigidbody.position = tmp;
+				Vector3 position = rigidbody.position;
+				position.y = 0.8f;
+				rigidbody.position = position;
 				
 				myLife+= Time.deltaTime;
 			}
@@ -88,7 +83,7 @@ public class MissileLogic : MonoBehaviour
 				
 				Instantiate( myExplosion, transform.position, Quaternion.identity );
 				myExhaust.emit = false;
-				StartCoroutine( currentScript.waitForParticles() ); //Espera a las particulas
+				StartCoroutine( waitForParticles() ); //Espera a las particulas
 				enabled = false;
 			}
 		}
@@ -97,7 +92,6 @@ public class MissileLogic : MonoBehaviour
 	
 	public void OnCollisionEnter(Collision collision)
 	{	
-		MissileLogic currentScript = this;
 		if(collision.gameObject.tag == "enemy")
 		{
 			Instantiate( myExplosion, collision.transform.position, Quaternion.identity );
@@ -108,13 +102,13 @@ public class MissileLogic : MonoBehaviour
 				Enemy.StartCoroutine( Enemy.ApplyDamage((int) myDamage , null) );
 			
 			myExhaust.emit = false;
-			StartCoroutine( currentScript.waitForParticles() ); //Espera a las particulas	
+			StartCoroutine( waitForParticles() ); //Espera a las particulas	
 		}
 		else
 		{
 			Instantiate( myExplosion, transform.position, Quaternion.identity );
 			myExhaust.emit = false;
-			StartCoroutine( currentScript.waitForParticles() ); //Espera a las particulas
+			StartCoroutine( waitForParticles() ); //Espera a las particulas
 		}
 	}
 	

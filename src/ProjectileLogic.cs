@@ -24,12 +24,12 @@ public class ProjectileLogic : MonoBehaviour
 	{
 		if(GameManager.gameDifficulty < 2) //Easy / Medium
 		{   //Join towers and map elements into a single GameObject[]
-			GameObject[]myTrap = GameObject.FindGameObjectsWithTag("tower").Concat(GameObject.FindGameObjectsWithTag("map_element")).ToArray();
+			GameObject[] obstacles = GameObject.FindGameObjectsWithTag("tower").Concat(GameObject.FindGameObjectsWithTag("map_element")).ToArray();
 			
-			for(int i=0; i < myTrap.Length; i++)
+			for(int i=0; i < obstacles.Length; i++)
 			{
-				if(myTrap[i].collider as Collider)
-				Physics.IgnoreCollision(myTrap[i].collider, collider);
+				if(obstacles[i].collider)
+				Physics.IgnoreCollision(obstacles[i].collider, collider);
 			}	
 		}
 	}
@@ -38,10 +38,9 @@ public class ProjectileLogic : MonoBehaviour
 	{	if(myLife < myLifeSpan)
 		{
 			rigidbody.velocity = transform.forward * mySpeed;
-			float myHeight = 0.6f;
-			Vector3 tmp = rigidbody.position;
-			tmp.y = myHeight;
-			rigidbody.position = tmp;
+			Vector3 position = rigidbody.position;
+			position.y = 0.6f;
+			rigidbody.position = position;
 			
 			myLife+= Time.deltaTime;
 		}
