@@ -65,8 +65,6 @@ public class LightningLogic : MonoBehaviour
 	public void FixedUpdate(){
 		
 		
-		LightningLogic currentScript = this;//less ambiguous for recursion of target order.
-		
 		if(myTarget && myOwner)
 		{	//Check if we have a clear shot to the target
 			//continuous check. If true, it will never allow to change target if once seen an obstacle...
@@ -88,29 +86,29 @@ public class LightningLogic : MonoBehaviour
 					myOwner.gameObject.audio.Play();
 				}
 				
-				Vector3 vectora = myShootFrom;
+				Vector3 lastPoint = myShootFrom;
 				int pos = 1;
 				
 				//Define the first point - It's allways the beam source
 				lr.SetPosition(0, myShootFrom);
 				
 				//Definition of all intermediate points of the light beam
-				while( Vector3.Distance(myTarget.transform.position, vectora) > 2f)
+				while( Vector3.Distance(myTarget.transform.position, lastPoint) > 2f)
 				{
 					lr.SetVertexCount( pos + 1);
 					
-					Vector3 vectorb = myTarget.transform.position - vectora;
-					vectorb.Normalize();
-					vectorb = currentScript.Randomize(vectorb, inaccuracy );
-					vectorb *= UnityEngine.Random.Range(arcLength*arcVariation, arcLength);
-					vectorb += vectora;
+					Vector3 nextPoint = myTarget.transform.position - lastPoint;
+					nextPoint.Normalize();
+					nextPoint = Randomize(nextPoint, inaccuracy );
+					nextPoint *= UnityEngine.Random.Range(arcLength*arcVariation, arcLength);
+					nextPoint += lastPoint;
 					
-					lr.SetPosition(pos, vectorb);
+					lr.SetPosition(pos, nextPoint);
 					pos += 1;
-					vectora = vectorb;
+					lastPoint = nextPoint;
 				}
 				
-				lightEnd.position = vectora;
+				lightEnd.position = lastPoint;
 				
 				enemy.StartCoroutine( enemy.ApplyDamage ( (int) Mathf.Clamp(myDamage/20, 1, 1000) , myOwner ) );
 				myLife += Time.deltaTime;
@@ -131,9 +129,9 @@ public class LightningLogic : MonoBehaviour
 	}
 	
 	
-	public Vector3 Randomize(Vector3 v3, float inaccuracy2)
+	public Vector3 Randomize(Vector3 v3, float spread)
 	{
-		v3 += (new Vector3(UnityEngine.Random.Range(.5f*-1, .5f), UnityEngine.Random.Range(.5f*-1, .5f), UnityEngine.Random.Range(.5f*-1, .5f)) * inaccuracy2);
+		v3 += (new Vector3(UnityEngine.Random.Range(-.5f, .5f), UnityEngine.Random.Range(-.5f, .5f), UnityEngine.Random.Range(-.5f, .5f)) * spread);
 		v3.Normalize();
 		return v3;
 	}
