@@ -25,10 +25,10 @@ public class MissileLogicEnemy : MonoBehaviour
 			myExhaust.emit = false;
 		rigidbody.velocity = transform.forward * mySpeed;
 		GameObject[] objects = GameObject.FindGameObjectsWithTag("map_element");
-		foreach(GameObject ua in objects)
+		foreach(GameObject obj in objects)
 		{
-			if(ua.collider)
-			Physics.IgnoreCollision(ua.collider, collider);
+			if(obj.collider)
+			Physics.IgnoreCollision(obj.collider, collider);
 		}
 	}
 	
@@ -94,16 +94,16 @@ public class MissileLogicEnemy : MonoBehaviour
 		
 		Collider[] cols = Physics.OverlapSphere (transform.position, myRadius);
         
-        foreach(Collider ua in cols)
+        foreach(Collider col in cols)
         {
-        	if(ua.transform.tag == "tower")
+        	if(col.transform.tag == "tower")
         {
-        		float currDist = Vector3.Distance(ua.transform.position, transform.position);
+        		float currDist = Vector3.Distance(col.transform.position, transform.position);
         		
         		if(currDist < nearestDist)
         		{
         			nearestDist = currDist;
-        			closestTarget = ua.transform;
+        			closestTarget = col.transform;
         		}
         }
         }
