@@ -20,7 +20,7 @@ public class EnemyMoveLogic : MonoBehaviour {
 			currentWP = wp;
 			var p0 = (Vector3)GameLogic.wayPoints[wp];
 			var p1 = (Vector3)(GameLogic.wayPoints[wp+1]);
-			float i = Vector3.Distance(p0, p1); // get distance between two waypoints
+			float dist = Vector3.Distance(p0, p1); // get distance between two waypoints
 			float u = 0.0f;
 			while (u < 1.0f)
 			{
@@ -33,7 +33,7 @@ public class EnemyMoveLogic : MonoBehaviour {
 
 				transform.position = Vector3.Lerp(p0, p1, u); // move tank froward
 				yield return null;
-				u += mySpeed * Time.deltaTime / i; //  shows next point
+				u += mySpeed * Time.deltaTime / dist; //  shows next point
 			}
 			
 			
