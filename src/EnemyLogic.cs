@@ -66,7 +66,7 @@ public class EnemyLogic : MonoBehaviour {
 			if(myHealth < myStartHealth) {
 				GUI.depth = -4;
 				Color tmpCol = GUI.color;
-				tmpCol.a = (float)myHealthAlpha;
+				tmpCol.a = myHealthAlpha;
 				GUI.color = tmpCol;
 				Rect myRect = new Rect(myScreenPos.x-8, Screen.height-myScreenPos.y-4, 16, 4); 
 				GUI.DrawTexture(myRect, myHealthImages[myHealthValue]);
