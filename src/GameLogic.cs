@@ -153,15 +153,15 @@ public class GameLogic : MonoBehaviour {
 			
 			board.swapMaterial(levelStuff.lColor); // set the colour to load level with
 
-			string[] lWayPoints = levelStuff.lWaypoints.Split("|"[0]);
-			string[] lMapElements = levelStuff.lMapElements.Split("|"[0]);
+			string[] lWayPoints = levelStuff.lWaypoints.Split('|');
+			string[] lMapElements = levelStuff.lMapElements.Split('|');
 			
 			
 			// do map elements first...
 			if (lMapElements.Length > 0) {
 				int tElements = style1_objects.Length;
 				for (int k=0; k<lMapElements.Length; k++) {
-					string[] lMapStuff = lMapElements[k].Split(","[0]);
+					string[] lMapStuff = lMapElements[k].Split(',');
 					if (lMapStuff.Length == 4) {
 						// Cope with old buggers with Extra char on end of name
 						string lastchar = lMapStuff[3].Substring(lMapStuff[3].Length-1, 1);
@@ -195,7 +195,7 @@ public class GameLogic : MonoBehaviour {
 			// do waypoints...
 			if (lWayPoints.Length > 2) {
 				for (int j=0; j<lWayPoints.Length; j++) {
-					string[] xy = lWayPoints[j].Split(","[0]);
+					string[] xy = lWayPoints[j].Split(',');
 					
 					// error traping ?
 					if (xy.Length == 2) {

@@ -66,14 +66,14 @@ public class LevelBuilderLogic : MonoBehaviour
 			boardColour = my_level.lColor;
 			board.swapMaterial(boardColour);
 			
-			string[] levelWP = my_level.lWaypoints.Split("|"[0]);
-			string[] levelMAP = my_level.lMapElements.Split("|"[0]);
+			string[] levelWP = my_level.lWaypoints.Split('|');
+			string[] levelMAP = my_level.lMapElements.Split('|');
 			
 			if(levelMAP.Length > 0)
 			{
 				for(int i = 0; i < levelMAP.Length; i++)
 				{
-					string[] anItem = levelMAP[i].Split(","[0]);
+					string[] anItem = levelMAP[i].Split(',');
 					if(anItem.Length == 4)// correct 4 part item
 					{
 						for(int k = 0; k < style1_objects.Length; k++)
@@ -108,7 +108,7 @@ public class LevelBuilderLogic : MonoBehaviour
 			{
 				for(int i = 0;i < levelWP.Length;i++)
 				{
-					string[] a = levelWP[i].Split(","[0]);
+					string[] a = levelWP[i].Split(',');
 					if(a.Length == 2)
 					{
 						Vector3 aWayPoint = new Vector3(float.Parse(a[0]),1.0f, float.Parse(a[1]));

@@ -96,7 +96,6 @@ namespace UnityScript.Lang
 		{
 			return float.TryParse(s?.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0;
 		}
-		public static float parseFloat(int i) { return i; }
 	}
 
 	public static class UnityRuntimeServices
