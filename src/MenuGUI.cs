@@ -34,25 +34,25 @@ public class MenuGUI : MonoBehaviour
 	{
 		print ("menuGUI Start");
 
-		var version = new WWW("http://games.quamelin.example/checkversion.asp?game=5");
+		var www = new WWW("http://games.quamelin.example/checkversion.asp?game=5");
 		StartCoroutine( doFader("IN"));
 		StartCoroutine (OptFade());
-		yield return version;
+		yield return www;
 
 
-		if (version.error == null)
+		if (www.error == null)
 		{
-			if(version.data == GameManager.version || version.data == "N/A"){
+			if(www.data == GameManager.version || www.data == "N/A"){
 				download = false;
 				newversionnum = "";
 			}
-			else if (version.data != GameManager.version){
+			else if (www.data != GameManager.version){
 				download = true;
-				newversionnum = version.data;
+				newversionnum = www.data;
 			}
 		}	
 		else 
-		{Debug.Log ("Version checking error : " + version.error);}
+		{Debug.Log ("Version checking error : " + www.error);}
 		
 		
 		
