@@ -66,9 +66,9 @@ public class LB_ObjectSelector: MonoBehaviour
 						num = this.checkIntersecting();
 						if (num > -1)
 						{
-							Vector3 vector6 = this.transform.position;
-							vector6.y = 1f;
-							this.GameLogic.wayPoints.Insert(checked(num + 1), vector6);
+							Vector3 newPoint = this.transform.position;
+							newPoint.y = 1f;
+							this.GameLogic.wayPoints.Insert(checked(num + 1), newPoint);
 							this.GameLogic.killWP();
 							this.GameLogic.drawWP();
 						}
@@ -87,13 +87,13 @@ public class LB_ObjectSelector: MonoBehaviour
 					if (Input.GetKeyUp(KeyCode.R) && this.GameLogic.mySelectedItem.name.IndexOf("WayPoint") == -1)
 					{
 						mapElement mapElement = (mapElement) this.GameLogic.mySelectedItem.GetComponent("mapElement");
-						int num4 = mapElement.myNum;
-						Vector3 vector7 = this.GameLogic.mySelectedItem.transform.localEulerAngles;
-						vector7.y = this.GameLogic.mySelectedItem.transform.localEulerAngles.y + 45f;
-						this.GameLogic.mySelectedItem.transform.localEulerAngles = vector7;
-						mapItem mapItem = (mapItem) RuntimeServices.Coerce(this.GameLogic.mapElements[num4 - 1], typeof(mapItem));
+						int elementNum = mapElement.myNum;
+						Vector3 rotation = this.GameLogic.mySelectedItem.transform.localEulerAngles;
+						rotation.y = this.GameLogic.mySelectedItem.transform.localEulerAngles.y + 45f;
+						this.GameLogic.mySelectedItem.transform.localEulerAngles = rotation;
+						mapItem mapItem = (mapItem) RuntimeServices.Coerce(this.GameLogic.mapElements[elementNum - 1], typeof(mapItem));
 						mapItem.mRotation = (int) this.GameLogic.mySelectedItem.transform.localEulerAngles.y;
-						this.GameLogic.mapElements[num4 - 1] = mapItem;
+						this.GameLogic.mapElements[elementNum - 1] = mapItem;
 						return;
 					}
 					if (Input.GetKeyUp(KeyCode.Backspace) || Input.GetKeyUp(KeyCode.Delete))
@@ -112,31 +112,31 @@ public class LB_ObjectSelector: MonoBehaviour
 						GameObject[] mapObjects = GameObject.FindGameObjectsWithTag("map_element");
 						for (int i = 0; i < mapObjects.Length; i = checked(i + 1))
 						{
-							mapElement mapElement2 = (mapElement) mapObjects[i].GetComponent("mapElement");
-							if (mapElement2.myNum > num)
+							mapElement element = (mapElement) mapObjects[i].GetComponent("mapElement");
+							if (element.myNum > num)
 							{
-								mapElement2.myNum = checked(mapElement2.myNum - 1);
+								element.myNum = checked(element.myNum - 1);
 							}
 						}
 					}
 					if (this.CanSpawn(Mathf.Round(Input.mousePosition.x / this.grid) * this.grid, Mathf.Round(Input.mousePosition.y / this.grid) * this.grid))
 					{
-						Vector3 vector10 = this.transform.position;
-						vector10.x = Mathf.Round(vector10.x / this.grid) * this.grid;
-						vector10.z = Mathf.Round(vector10.z / this.grid) * this.grid;
+						Vector3 gridPos = this.transform.position;
+						gridPos.x = Mathf.Round(gridPos.x / this.grid) * this.grid;
+						gridPos.z = Mathf.Round(gridPos.z / this.grid) * this.grid;
 						Vector3 position = this.GameLogic.mySelectedItem.position;
-						position.x = vector10.x;
+						position.x = gridPos.x;
 						this.GameLogic.mySelectedItem.position = position;
 						Vector3 position2 = this.GameLogic.mySelectedItem.position;
-						position2.z = vector10.z;
+						position2.z = gridPos.z;
 						this.GameLogic.mySelectedItem.position = position2;
 						if (this.GameLogic.mySelectedItem.name.IndexOf("WayPoint") > -1)
 						{
 							Vector3 position3 = this.GameLogic.mySelectedItem.position;
 							position3.y = 1f;
 							this.GameLogic.mySelectedItem.position = position3;
-							Waypoint waypoint2 = (Waypoint) this.GameLogic.mySelectedItem.GetComponent("Waypoint");
-							this.GameLogic.wayPoints[checked(waypoint2.myNum - 1)] = this.GameLogic.mySelectedItem.position;
+							Waypoint waypoint = (Waypoint) this.GameLogic.mySelectedItem.GetComponent("Waypoint");
+							this.GameLogic.wayPoints[checked(waypoint.myNum - 1)] = this.GameLogic.mySelectedItem.position;
 						}
 						else
 						{
@@ -150,19 +150,19 @@ public class LB_ObjectSelector: MonoBehaviour
 				{
 					if (this.GameLogic.mySelectedItem.name.IndexOf("WayPoint") > -1)
 					{
-						Waypoint waypoint3 = (Waypoint) this.GameLogic.mySelectedItem.GetComponent("Waypoint");
-						int myNum = waypoint3.myNum;
+						Waypoint waypoint = (Waypoint) this.GameLogic.mySelectedItem.GetComponent("Waypoint");
+						int myNum = waypoint.myNum;
 						this.GameLogic.wayPoints[checked(myNum - 1)] = this.GameLogic.mySelectedItem.position;
 						this.GameLogic.killWP();
 						this.GameLogic.drawWP();
 					}
 					else
 					{
-						mapElement mapElement3 = (mapElement) this.GameLogic.mySelectedItem.GetComponent("mapElement");
-						mapItem mapItem2 = (mapItem) RuntimeServices.Coerce(this.GameLogic.mapElements[checked(mapElement3.myNum - 1)], typeof(mapItem));
-						mapItem2.mPosition = this.GameLogic.mySelectedItem.position;
-						this.GameLogic.mapElements[checked(mapElement3.myNum - 1)] = mapItem2;
-						mapElement3.mySelectionGood.gameObject.active = false;
+						mapElement mapElement = (mapElement) this.GameLogic.mySelectedItem.GetComponent("mapElement");
+						mapItem mapItem = (mapItem) RuntimeServices.Coerce(this.GameLogic.mapElements[checked(mapElement.myNum - 1)], typeof(mapItem));
+						mapItem.mPosition = this.GameLogic.mySelectedItem.position;
+						this.GameLogic.mapElements[checked(mapElement.myNum - 1)] = mapItem;
+						mapElement.mySelectionGood.gameObject.active = false;
 						this.GameLogic.mySelectedItem = null;
 					}
 					this.GameLogic.helpTextMessage = string.Empty;
@@ -173,23 +173,23 @@ public class LB_ObjectSelector: MonoBehaviour
 				if (Input.mousePosition.y > 80f)
 				{
 					Screen.showCursor = false;
-					Vector3 vector19 = this.transform.position;
-					vector19.x = Mathf.Round(vector19.x / this.grid) * this.grid;
-					vector19.z = Mathf.Round(vector19.z / this.grid) * this.grid;
-					this.transform.position = vector19;
-					if (this.CanSpawn(vector19.x, vector19.z))
+					Vector3 gridPos = this.transform.position;
+					gridPos.x = Mathf.Round(gridPos.x / this.grid) * this.grid;
+					gridPos.z = Mathf.Round(gridPos.z / this.grid) * this.grid;
+					this.transform.position = gridPos;
+					if (this.CanSpawn(gridPos.x, gridPos.z))
 					{
 						if (this.GameLogic.myNewItem.name == "WayPoint")
 						{
 							if (Input.GetMouseButtonUp(0))
 							{
-								this.SpawnNewWP(vector19.x, vector19.z);
+								this.SpawnNewWP(gridPos.x, gridPos.z);
 								this.GameLogic.drawWP();
 							}
 						}
 						else if (Input.GetMouseButtonDown(0))
 						{
-							this.SpawnNewItem(vector19.x, vector19.z);
+							this.SpawnNewItem(gridPos.x, gridPos.z);
 						}
 					}
 				}
@@ -212,36 +212,36 @@ public class LB_ObjectSelector: MonoBehaviour
 	public bool CanSpawn (float x, float y)
 	{
 		bool result = true;
-		bool flag = false;
+		bool onGround = false;
 		Vector3 vector = this.selectionGood.position;
 		vector.y = 0.1f;
 		this.selectionGood.position = vector;
 		this.selectionBad.position = (this.newradius.position = (this.tempWP.position = this.selectionGood.position));
-		Collider[] array = Physics.OverlapSphere(this.selectionGood.position, 3f);
-		if (array.Length > 0)
+		Collider[] hits = Physics.OverlapSphere(this.selectionGood.position, 3f);
+		if (hits.Length > 0)
 		{
-			for (int i = 0; i < array.Length; i = checked(i + 1))
+			for (int i = 0; i < hits.Length; i = checked(i + 1))
 			{
-				if (array[i].transform.gameObject.tag == "ground")
+				if (hits[i].transform.gameObject.tag == "ground")
 				{
-					flag = true;
+					onGround = true;
 				}
-				if (array[i].transform.gameObject.tag != "ground" && array[i].transform != this.GameLogic.mySelectedItem)
+				if (hits[i].transform.gameObject.tag != "ground" && hits[i].transform != this.GameLogic.mySelectedItem)
 				{
 					result = false;
 				}
 			}
 		}
-		int num5 = -1;
+		int intersect = -1;
 		if (result)
 		{
 			this.tempWP.localScale = new Vector3(6f, 6f, 6f);
 			this.tempWP.gameObject.active = true;
-			num5 = this.checkIntersecting();
+			intersect = this.checkIntersecting();
 			this.tempWP.gameObject.active = false;
 			this.tempWP.localScale = new Vector3(2f, 2f, 2f);
 		}
-		if (result && flag && num5 < 0)
+		if (result && onGround && intersect < 0)
 		{
 			this.selectionGood.gameObject.active = true;
 			this.selectionBad.gameObject.active = false;
@@ -303,41 +303,41 @@ public class LB_ObjectSelector: MonoBehaviour
 		Vector3 vector = this.selectionGood.position;
 		vector.y = 0.5f;
 		this.selectionGood.position = vector;
-		for (int num2 = 0; num2 < checked(this.GameLogic.wayPoints.Count - 1); num2 = checked(num2 + 1))
+		for (int i = 0; i < checked(this.GameLogic.wayPoints.Count - 1); i = checked(i + 1))
 		{
 			if (result < 0)
 			{
 				RaycastHit raycastHit = default(RaycastHit);
-				Debug.DrawLine((Vector3) this.GameLogic.wayPoints[num2], (Vector3) this.GameLogic.wayPoints[checked(num2 + 1)], Color.red);
-				if (Physics.Linecast((Vector3) this.GameLogic.wayPoints[num2], (Vector3) this.GameLogic.wayPoints[checked(num2 + 1)], out raycastHit, this.intersectMark))
+				Debug.DrawLine((Vector3) this.GameLogic.wayPoints[i], (Vector3) this.GameLogic.wayPoints[checked(i + 1)], Color.red);
+				if (Physics.Linecast((Vector3) this.GameLogic.wayPoints[i], (Vector3) this.GameLogic.wayPoints[checked(i + 1)], out raycastHit, this.intersectMark))
 				{
 					if (this.GameLogic.mySelectedItem && this.GameLogic.mySelectedItem.tag == "waypoint")
 					{
 						Waypoint waypoint = (Waypoint) this.GameLogic.mySelectedItem.GetComponent("Waypoint");
 						int myNum = waypoint.myNum;
-						if (myNum != checked(num2 + 1) && myNum != checked(num2 + 2))
+						if (myNum != checked(i + 1) && myNum != checked(i + 2))
 						{
-							return num2;
+							return i;
 						}
 					}
 					else
 					{
-						if (checked(num2 + 1) == checked(this.GameLogic.wayPoints.Count - 1))
+						if (checked(i + 1) == checked(this.GameLogic.wayPoints.Count - 1))
 						{
-							float num3 = Vector3.Distance(this.selectionGood.position, (Vector3) this.GameLogic.wayPoints[checked(this.GameLogic.wayPoints.Count - 1)]);
-							if (num3 < 10f)
+							float dist = Vector3.Distance(this.selectionGood.position, (Vector3) this.GameLogic.wayPoints[checked(this.GameLogic.wayPoints.Count - 1)]);
+							if (dist < 10f)
 							{
 								return -1;
 							}
-							return num2;
+							return i;
 						}
 						else
 						{
-							float num4 = Vector3.Distance(this.selectionGood.position, (Vector3) this.GameLogic.wayPoints[num2]);
-							float num5 = Vector3.Distance(this.selectionGood.position, (Vector3) this.GameLogic.wayPoints[checked(num2 + 1)]);
-							if (num4 > 5f && num5 > 5f)
+							float distStart = Vector3.Distance(this.selectionGood.position, (Vector3) this.GameLogic.wayPoints[i]);
+							float distEnd = Vector3.Distance(this.selectionGood.position, (Vector3) this.GameLogic.wayPoints[checked(i + 1)]);
+							if (distStart > 5f && distEnd > 5f)
 							{
-								return num2;
+								return i;
 							}
 							return -1;
 						}
