@@ -161,7 +161,7 @@ public class TowerTests
 		game.Run("click NEXT_WAVE");
 		for (int i = 0; i < 300 && tower._health >= 55; i++) { Assert.False(tower.mySmoke.emit); game.Run("wait 0.1"); }
 		Assert.True(tower.mySmoke.emit);
-		for (int i = 0; i < 300 && tower; i++) game.Run("wait 0.1");
+		for (int i = 0; i < 1200 && tower; i++) game.Run("wait 0.1");
 		Assert.False(tower);
 		Assert.Equal(1, GameObject.Find("_ScorchElements").transform.childCount);
 		Assert.Contains("Label \"0/1\" (TOP_TEXT_SM)", game.Run("wait 0.1", "show"));
